@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// No members; it does nothing on its own.
+/// </summary>
+[ExecuteInEditMode]
+public class ParentalGateUpdateButtons: MonoBehaviour {
+	
+}
