@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Logs an error instead of a screen.
+/// Logs the screen when LogScreenNow is called, e.g. from a button or an event.
 /// </summary>
 public class GALogScreenByRequest : MonoBehaviour
 {
@@ -10,6 +10,6 @@ public class GALogScreenByRequest : MonoBehaviour
 
     public void LogScreenNow()
     {
-        Debug.LogError("* LogScreenNow() - not implemented");
+        GA.LogScreen(screenName);
     }
 }

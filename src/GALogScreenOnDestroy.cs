@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Logs an error on destroy instead of a screen.
+/// Logs the screen when the object is destroyed, e.g. when its dialog closes.
 /// </summary>
 public class GALogScreenOnDestroy : MonoBehaviour
 {
@@ -16,6 +16,6 @@ public class GALogScreenOnDestroy : MonoBehaviour
 	
     void doLogScreen()
     {
-        Debug.LogError("* doLogScreen() - not implemented");
+        GA.LogScreen(addPurchaseState && AppInfo.IsFullVersion ? screenName + " FULL" : screenName);
     }
 }

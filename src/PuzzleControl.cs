@@ -447,7 +447,7 @@ public class PuzzleControl : MonoBehaviour
         var flexiAdded = false;
         foreach (PuzzlePart puzzlePart in puzzleParts)
         {
-            if (puzzlePart.state == PuzzlePart.PieceState.Home)
+            if (puzzlePart.state == PuzzlePart.State.Home)
             {
                 puzzlePart.puzzlePartInfo.isKidozFlexy = true;
                 flexiAdded = true;
@@ -550,7 +550,7 @@ public class PuzzleControl : MonoBehaviour
     {
         foreach (var puzzlePart in puzzleParts)
         {
-            if (puzzlePart.state != PuzzlePart.PieceState.Home)
+            if (puzzlePart.state != PuzzlePart.State.Home)
                 return false;
         }
         return true;
@@ -563,7 +563,7 @@ public class PuzzleControl : MonoBehaviour
 
         foreach (var puzzlePart in puzzleParts)
         {
-            if (puzzlePart.puzzlePartInfo.isKidozFlexy && puzzlePart.state != PuzzlePart.PieceState.Home)
+            if (puzzlePart.puzzlePartInfo.isKidozFlexy && puzzlePart.state != PuzzlePart.State.Home)
                 return;
         }
         isFlexiAlerted = true;
@@ -671,7 +671,7 @@ public class PuzzleControl : MonoBehaviour
     {
         foreach (var puzzlePart in puzzleParts)
         {
-            if (puzzlePart.state != PuzzlePart.PieceState.Home)
+            if (puzzlePart.state != PuzzlePart.State.Home)
             {
                 puzzlePart.GoHomeAnimated(0.020f);
                 yield return new WaitForSeconds(0.021f * 10);

@@ -1,0 +1,7 @@
+/// <summary>
+/// Scene build indexes.
+/// </summary>
+public enum AppScenes
+{
+    Scene_Main = 0
+}

@@ -1,0 +1,49 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// A dialog on the canvas: Open grows it from zero scale, Close shrinks it and destroys it.
+/// </summary>
+public class MyPopup : MonoBehaviour
+{
+    const float ScaleTime = 0.2f;
+
+    public Canvas canvas;
+
+    bool isClosing;
+
+    public void Open()
+    {
+        Debug.Log("* MyPopup.Open: " + name);
+        StartCoroutine(ScaleTo(0f, 1f, false));
+    }
+
+    public void Close()
+    {
+        // A second Close while shrinking is ignored.
+        if (isClosing) { return; }
+        isClosing = true;
+        Debug.Log("* MyPopup.Close: " + name);
+        StopAllCoroutines();
+        StartCoroutine(ScaleTo(transform.localScale.x, 0f, true));
+    }
+
+    IEnumerator ScaleTo(float from, float to, bool destroy)
+    {
+        for (float t = 0; t < ScaleTime; t += Time.deltaTime)
+        {
+            SetScale(Mathf.Lerp(from, to, t / ScaleTime));
+            yield return null;
+        }
+        SetScale(to);
+        if (destroy)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    void SetScale(float scale)
+    {
+        transform.localScale = new Vector3(scale, scale, scale);
+    }
+}

@@ -1,0 +1,62 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Scene change behind a full-screen overlay of one colour: it fades in, the scene loads half-way,
+/// and the overlay, kept across the load, fades out and goes.
+/// </summary>
+public static class Transition
+{
+    public static void LoadLevel(AppScenes scene, float duration, Color color)
+    {
+        Debug.Log("* Transition.LoadLevel: " + scene);
+        var obj = new GameObject("Transition");
+        Object.DontDestroyOnLoad(obj);
+
+        var canvas = obj.AddComponent<Canvas>();
+        canvas.renderMode = RenderMode.ScreenSpaceOverlay;
+        canvas.sortingOrder = 1000;
+
+        var imageObj = new GameObject("Transition Image");
+        imageObj.transform.SetParent(obj.transform, false);
+        var image = imageObj.AddComponent<Image>();
+        image.rectTransform.anchorMin = Vector2.zero;
+        image.rectTransform.anchorMax = Vector2.one;
+        image.rectTransform.sizeDelta = Vector2.zero;
+        color.a = 0f;
+        image.color = color;
+
+        var fader = obj.AddComponent<Fader>();
+        fader.StartCoroutine(fader.Run(scene, duration, image));
+    }
+
+    class Fader : MonoBehaviour
+    {
+        public IEnumerator Run(AppScenes scene, float duration, Image image)
+        {
+            yield return Fade(image, 0f, 1f, duration / 2);
+            SceneManager.LoadScene((int)scene);
+            yield return Fade(image, 1f, 0f, duration / 2);
+            Destroy(gameObject);
+        }
+
+        IEnumerator Fade(Image image, float from, float to, float time)
+        {
+            for (float t = 0; t < time; t += Time.deltaTime)
+            {
+                SetAlpha(image, Mathf.Lerp(from, to, t / time));
+                yield return null;
+            }
+            SetAlpha(image, to);
+        }
+
+        void SetAlpha(Image image, float alpha)
+        {
+            var color = image.color;
+            color.a = alpha;
+            image.color = color;
+        }
+    }
+}

@@ -1,0 +1,150 @@
+// Stand-in for Unity's legacy Animation, AnimationClip, AnimationCurve and Keyframe: curves set a component's member each frame (headless engine stand-in).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            this.inTangent = inTangent;
+            this.outTangent = outTangent;
+        }
+    }
+
+    /// <summary>
+    /// Hermite interpolation between keys, as Unity's; constant before the first and after the last key.
+    /// </summary>
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys;
+
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
+            float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+        }
+
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                Keyframe k0 = keys[i - 1], k1 = keys[i];
+                if (time > k1.time) continue;
+                if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+                float dt = k1.time - k0.time, s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
+                return (2 * s3 - 3 * s2 + 1) * k0.value + (s3 - 2 * s2 + s) * dt * k0.outTangent
+                    + (-2 * s3 + 3 * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
+            }
+            return keys[keys.Length - 1].value;
+        }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        sealed class Binding
+        {
+            public string path;
+            public Type type;
+            public string member;
+            public AnimationCurve curve;
+        }
+
+        readonly List<Binding> bindings = new List<Binding>();
+
+        public bool legacy;
+
+        /// <summary>
+        /// The time of the last key of all curves.
+        /// </summary>
+        public float length
+        {
+            get
+            {
+                float end = 0f;
+                foreach (Binding b in bindings)
+                    if (b.curve.keys.Length > 0) end = Math.Max(end, b.curve.keys[b.curve.keys.Length - 1].time);
+                return end;
+            }
+        }
+
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            bindings.RemoveAll(b => b.path == relativePath && b.type == type && b.member == propertyName);
+            if (curve != null) bindings.Add(new Binding { path = relativePath, type = type, member = propertyName, curve = curve });
+        }
+
+        /// <summary>
+        /// Sets each curve's field or property on the component of its type under root.
+        /// </summary>
+        internal void Sample(Transform root, float time)
+        {
+            foreach (Binding b in bindings)
+            {
+                Transform t = string.IsNullOrEmpty(b.path) ? root : root.Find(b.path);
+                Component c = t != null ? t.GetComponent(b.type) : null;
+                if (c == null) continue;
+                object value = b.curve.Evaluate(time);
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                FieldInfo f = b.type.GetField(b.member, flags);
+                if (f != null) f.SetValue(c, Convert.ChangeType(value, f.FieldType));
+                else b.type.GetProperty(b.member, flags)?.SetValue(c, Convert.ChangeType(value, b.type.GetProperty(b.member, flags).PropertyType));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Plays one clip at a time; it is sampled each frame after Update, the last time at its end.
+    /// </summary>
+    public sealed class Animation : Behaviour
+    {
+        public bool playAutomatically = true;
+        Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+        [NonSerialized] AnimationClip playing;
+        [NonSerialized] double startTime;
+
+        public bool isPlaying { get { return playing != null; } }
+
+        public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
+
+        public bool Play(string animation)
+        {
+            AnimationClip clip;
+            if (!clips.TryGetValue(animation, out clip) || clip == null)
+            {
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+                return false;
+            }
+            playing = clip;
+            startTime = Time.timeD;
+            clip.Sample(transform, 0f);
+            return true;
+        }
+
+        void LateUpdate()
+        {
+            if (playing == null) return;
+            float time = (float)(Time.timeD - startTime), length = playing.length;
+            AnimationClip clip = playing;
+            if (time >= length) playing = null;
+            clip.Sample(transform, Math.Min(time, length));
+        }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for Unity's editor attributes Tooltip and ExecuteInEditMode, which change nothing at run time (headless engine stand-in).
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public readonly string tooltip;
+
+        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditModeAttribute : Attribute
+    {
+    }
+}
