@@ -25,7 +25,7 @@ static class MenuScene
         analytics.AddComponent<GALogScreen>().screenName = "Main Menu";
         analytics.AddComponent<FBALogScreen>().screenName = "Main Menu";
 
-        var levelSelect = BuildLevelSelect(root, click);
+        BuildLevelSelect(root, click);
 
         var about = Ui.Button(root, "About", Vector2.zero, new Vector2(240, 120), "About", null);
         Anchor(about.transform, new Vector2(1, 1), new Vector2(-160, -100));
@@ -70,7 +70,7 @@ static class MenuScene
     static void BuildApp()
     {
         var app = new GameObject("App");
-        app.AddComponent<AudioSource>();
+        app.AddComponent<AudioSource>().loop = true;
         app.AddComponent<AdMan>();
         // An empty credits text until the music loads, as the inspector leaves a string field.
         app.AddComponent<MyMusic>().musicInfo = string.Empty;
@@ -78,7 +78,7 @@ static class MenuScene
         app.AddComponent<GALogStartValues>();
     }
 
-    static MyLevelSelect BuildLevelSelect(Transform root, AudioClip click)
+    static void BuildLevelSelect(Transform root, AudioClip click)
     {
         var puzzles = PuzzleList.Puzzles;
         int pageCount = Mathf.Max(1, (puzzles.Count + 2) / 3);
@@ -132,7 +132,6 @@ static class MenuScene
             Ui.Button(selector.transform, "Page-" + (p + 1), new Vector2((p - (pageCount - 1) / 2f) * 60, 0), new Vector2(40, 40),
                 (p + 1).ToString(), () => select.SelectPage(idx));
         }
-        return select;
     }
 
     /// <summary>

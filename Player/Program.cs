@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The host: does what the Unity player does. Builds the scenes, runs the frames at a fixed step and hands
-/// the scripts the commands typed on standard input, one a line.
+/// The host, as the Unity player: builds the scenes, runs frames at a fixed step and hands the scripts the
+/// commands read from standard input, one a line, until the input ends or the game quits.
 /// </summary>
 static class Program
 {
@@ -25,11 +25,12 @@ static class Program
             var args = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (args.Length == 0 || args[0].StartsWith("#"))
                 continue;
-            Console.WriteLine("> " + line.Trim());
+            var command = string.Join(" ", args);
+            Console.WriteLine("> " + command);
             try
             {
                 if (!Run(args))
-                    Console.WriteLine("Unknown command: " + line.Trim() + " (wait S, tap NAME|X Y, drag NAME X Y, key KEY, send NAME METHOD [ARG], screen)");
+                    Console.WriteLine("Unknown command: " + command + " (wait, tap, drag, key, send, screen)");
             }
             catch (Exception ex)
             {
@@ -43,42 +44,32 @@ static class Program
     {
         float seconds;
         KeyCode key = KeyCode.None;
+        bool digit = a.Length == 2 && a[1].Length == 1 && char.IsDigit(a[1][0]);
         switch (a[0])
         {
             case "wait" when a.Length == 2 && float.TryParse(a[1], NumberStyles.Float, Inv, out seconds):
                 EngineLoop.Run(seconds);
                 return true;
-            case "tap" when a.Length == 3 && Point(a, 1).HasValue:
-                Tap(Point(a, 1).Value);
-                return true;
             case "tap" when a.Length > 1:
-                var at = Centre(Join(a, 1, a.Length));
-                if (at.HasValue)
-                    Tap(at.Value);
-                return true;
-            case "drag" when a.Length == 5 && Point(a, 1).HasValue && Point(a, 3).HasValue:
-                Drag(Point(a, 1).Value, Point(a, 3).Value);
+                var at = a.Length == 3 ? Point(a, 1) : null;
+                Pointer(at ?? Centre(Join(a, 1, a.Length)), null);
                 return true;
             case "drag" when a.Length > 3 && Point(a, a.Length - 2).HasValue:
-                var from = Centre(Join(a, 1, a.Length - 2));
-                if (from.HasValue)
-                    Drag(from.Value, Point(a, a.Length - 2).Value);
+                var from = a.Length == 5 ? Point(a, 1) : null;
+                Pointer(from ?? Centre(Join(a, 1, a.Length - 2)), Point(a, a.Length - 2));
                 return true;
-            case "key" when a.Length == 2 && (a[1].Length == 1 && char.IsDigit(a[1][0]) || Enum.TryParse(a[1], true, out key)):
-                Input.PressKey(a[1].Length == 1 && char.IsDigit(a[1][0]) ? KeyCode.Alpha0 + (a[1][0] - '0') : key);
-                Frame();
+            case "key" when digit || a.Length == 2 && Enum.TryParse(a[1], true, out key):
+                Input.PressKey(digit ? KeyCode.Alpha0 + (a[1][0] - '0') : key);
+                EngineLoop.Step(EngineLoop.FixedDeltaTime);
                 return true;
             case "send" when a.Length > 2:
-                // Object names may hold spaces: the longest leading run of words that names an active object.
+                // A name may hold spaces: the longest run of words after "send" that names an active object.
                 for (int n = a.Length - 1; n > 1; n--)
                 {
                     var go = GameObject.Find(Join(a, 1, n));
                     if (go == null)
                         continue;
-                    if (n + 1 < a.Length)
-                        go.SendMessage(a[n], Join(a, n + 1, a.Length));
-                    else
-                        go.SendMessage(a[n]);
+                    go.SendMessage(a[n], n + 1 < a.Length ? Join(a, n + 1, a.Length) : null);
                     return true;
                 }
                 Console.WriteLine("Error: no active object in: " + Join(a, 1, a.Length));
@@ -90,22 +81,14 @@ static class Program
         return false;
     }
 
+    static string Join(string[] a, int from, int to) => string.Join(" ", a, from, to - from);
+
     static Vector2? Point(string[] a, int i)
     {
         float x, y;
         if (float.TryParse(a[i], NumberStyles.Float, Inv, out x) && float.TryParse(a[i + 1], NumberStyles.Float, Inv, out y))
             return new Vector2(x, y);
         return null;
-    }
-
-    static string Join(string[] a, int from, int to)
-    {
-        return string.Join(" ", a, from, to - from);
-    }
-
-    static void Frame()
-    {
-        EngineLoop.Step(EngineLoop.FixedDeltaTime);
     }
 
     static Vector2? Centre(string name)
@@ -122,31 +105,26 @@ static class Program
         return new Vector2((c[0].x + c[2].x) / 2, (c[0].y + c[2].y) / 2);
     }
 
-    static void Tap(Vector2 p)
+    // Press, a frame; for a drag, a first move just past the drag threshold, then ten moves to `to`, a frame
+    // each; release, a frame.
+    static void Pointer(Vector2? from, Vector2? to)
     {
+        if (!from.HasValue)
+            return;
+        var p = from.Value;
         PointerInput.Down(p);
-        Frame();
-        PointerInput.Up(p);
-        Frame();
-    }
-
-    static void Drag(Vector2 from, Vector2 to)
-    {
-        const int steps = 10;
-        PointerInput.Down(from);
-        Frame();
-        // A finger crosses the drag threshold close to where it pressed, then moves on.
-        PointerInput.Move(Vector2.Lerp(from, to, Mathf.Min(1f, 12f / (to - from).magnitude)));
-        Frame();
-        for (int i = 1; i <= steps; i++)
+        EngineLoop.Step(EngineLoop.FixedDeltaTime);
+        for (int i = 0; to.HasValue && i <= 10; i++)
         {
-            PointerInput.Move(Vector2.Lerp(from, to, (float)i / steps));
-            Frame();
+            p = Vector2.Lerp(from.Value, to.Value, i == 0 ? Mathf.Min(1f, 12f / (to.Value - from.Value).magnitude) : i / 10f);
+            PointerInput.Move(p);
+            EngineLoop.Step(EngineLoop.FixedDeltaTime);
         }
-        PointerInput.Up(to);
-        Frame();
+        PointerInput.Up(p);
+        EngineLoop.Step(EngineLoop.FixedDeltaTime);
     }
 
+    // What would be seen, bottom to top: name, screen rect, then what it shows.
     static void PrintScreen()
     {
         var c = new Vector3[4];

@@ -23,12 +23,12 @@ public class AdBlock : MonoBehaviour
     {
         if (Application.isPlaying)
         {
-            var curAppInfo = AppInfo.Get(appId);
+            var curAppInfo = AppInfo.CurrentAppInfo;
             var fullVersion = curAppInfo.fullVersionAppInfo;
 
             // Hidden when it would promote the running app itself or the full version of it.
             if (appId == AppInfo.CurrentAppInfo.id ||
-                (fullVersion != null && fullVersion.id == AppInfo.CurrentAppInfo.id))
+                (fullVersion != null && fullVersion.id == appId))
             {
                 gameObject.SetActive(false);
             }

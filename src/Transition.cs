@@ -9,10 +9,17 @@ using UnityEngine.UI;
 /// </summary>
 public static class Transition
 {
+    static GameObject current;
+
     public static void LoadLevel(AppScenes scene, float duration, Color color)
     {
+        // One scene change at a time: a request while the overlay shows is dropped.
+        if (current)
+            return;
+
         Debug.Log("* Transition.LoadLevel: " + scene);
         var obj = new GameObject("Transition");
+        current = obj;
         Object.DontDestroyOnLoad(obj);
 
         var canvas = obj.AddComponent<Canvas>();

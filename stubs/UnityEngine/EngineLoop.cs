@@ -39,6 +39,8 @@ namespace UnityEngine
             EventSystem.ProcessInput();
             // Behaviours made in a Start start too, a few rounds deep.
             for (int round = 0; round < 10 && RunStarts(); round++) { }
+            // The first scene is built at the end of frame 1, so its scripts listen from frame 2 on.
+            if (Time.frameCount > 1) RemoteSettings.RaiseUpdatedOnce();
             ForStarted("Update");
             Coroutine.RunFrame();
             Invocation.RunDue();

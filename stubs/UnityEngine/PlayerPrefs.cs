@@ -87,7 +87,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The frame loop calls this in the first frame: Updated fires once, when the settings file exists.
+        /// The frame loop calls this in the first frame of the first scene: Updated fires once, when the settings file exists.
         /// </summary>
         public static void RaiseUpdatedOnce()
         {
