@@ -9,7 +9,7 @@ namespace SimpleJSON
     public abstract class JSONNode
     {
         public virtual JSONNode this[string key] { get { return null; } set { } }
-        public virtual JSONNode this[int index] { get { return null; } set { } }
+        public virtual JSONNode this[int index] { set { } }
 
         internal abstract void Write(StringBuilder sb, int indent, int level);
 
@@ -88,6 +88,27 @@ namespace SimpleJSON
             if (indent > 0)
                 sb.Append('\n').Append(' ', indent * level);
         }
+
+        /// <summary>Writes an object's or an array's entries between the brackets; an entry with a key as "key": value.</summary>
+        protected static void WriteItems(StringBuilder sb, List<KeyValuePair<string, JSONNode>> items, string brackets, int indent, int level)
+        {
+            sb.Append(brackets[0]);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (i > 0)
+                    sb.Append(',');
+                NewLine(sb, indent, level + 1);
+                if (items[i].Key != null)
+                {
+                    Quote(sb, items[i].Key);
+                    sb.Append(indent > 0 ? ": " : ":");
+                }
+                WriteValue(sb, items[i].Value, indent, level + 1);
+            }
+            if (items.Count > 0)
+                NewLine(sb, indent, level);
+            sb.Append(brackets[1]);
+        }
     }
 
     public class JSONObject : JSONNode
@@ -113,19 +134,7 @@ namespace SimpleJSON
 
         internal override void Write(StringBuilder sb, int indent, int level)
         {
-            sb.Append('{');
-            for (int i = 0; i < items.Count; i++)
-            {
-                if (i > 0)
-                    sb.Append(',');
-                NewLine(sb, indent, level + 1);
-                Quote(sb, items[i].Key);
-                sb.Append(indent > 0 ? ": " : ":");
-                WriteValue(sb, items[i].Value, indent, level + 1);
-            }
-            if (items.Count > 0)
-                NewLine(sb, indent, level);
-            sb.Append('}');
+            WriteItems(sb, items, "{}", indent, level);
         }
     }
 
@@ -136,7 +145,6 @@ namespace SimpleJSON
         /// <summary>Setting an index outside the list (such as the count) appends.</summary>
         public override JSONNode this[int index]
         {
-            get { return index >= 0 && index < items.Count ? items[index] : null; }
             set
             {
                 if (index >= 0 && index < items.Count)
@@ -148,17 +156,7 @@ namespace SimpleJSON
 
         internal override void Write(StringBuilder sb, int indent, int level)
         {
-            sb.Append('[');
-            for (int i = 0; i < items.Count; i++)
-            {
-                if (i > 0)
-                    sb.Append(',');
-                NewLine(sb, indent, level + 1);
-                WriteValue(sb, items[i], indent, level + 1);
-            }
-            if (items.Count > 0)
-                NewLine(sb, indent, level);
-            sb.Append(']');
+            WriteItems(sb, items.ConvertAll(n => new KeyValuePair<string, JSONNode>(null, n)), "[]", indent, level);
         }
     }
 

@@ -9,22 +9,16 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
+        public Keyframe(float time, float value)
         {
             this.time = time;
             this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
         }
     }
 
     /// <summary>
-    /// Hermite interpolation between keys, as Unity's; constant before the first and after the last key.
+    /// Hermite interpolation between keys with flat tangents, as Unity's for keys of time and value; constant before the first and after the last key.
     /// </summary>
     [Serializable]
     public class AnimationCurve
@@ -32,13 +26,6 @@ namespace UnityEngine
         public Keyframe[] keys;
 
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
 
         public float Evaluate(float time)
         {
@@ -48,10 +35,8 @@ namespace UnityEngine
             {
                 Keyframe k0 = keys[i - 1], k1 = keys[i];
                 if (time > k1.time) continue;
-                if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
-                float dt = k1.time - k0.time, s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-                return (2 * s3 - 3 * s2 + 1) * k0.value + (s3 - 2 * s2 + s) * dt * k0.outTangent
-                    + (-2 * s3 + 3 * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
+                float s = (time - k0.time) / (k1.time - k0.time), s2 = s * s, s3 = s2 * s;
+                return (2 * s3 - 3 * s2 + 1) * k0.value + (-2 * s3 + 3 * s2) * k1.value;
             }
             return keys[keys.Length - 1].value;
         }
@@ -61,7 +46,6 @@ namespace UnityEngine
     {
         sealed class Binding
         {
-            public string path;
             public Type type;
             public string member;
             public AnimationCurve curve;
@@ -87,19 +71,18 @@ namespace UnityEngine
 
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
-            bindings.RemoveAll(b => b.path == relativePath && b.type == type && b.member == propertyName);
-            if (curve != null) bindings.Add(new Binding { path = relativePath, type = type, member = propertyName, curve = curve });
+            bindings.RemoveAll(b => b.type == type && b.member == propertyName);
+            if (curve != null) bindings.Add(new Binding { type = type, member = propertyName, curve = curve });
         }
 
         /// <summary>
-        /// Sets each curve's field or property on the component of its type under root.
+        /// Sets each curve's field or property on the component of its type on root (every path is the animated object's own).
         /// </summary>
         internal void Sample(Transform root, float time)
         {
             foreach (Binding b in bindings)
             {
-                Transform t = string.IsNullOrEmpty(b.path) ? root : root.Find(b.path);
-                Component c = t != null ? t.GetComponent(b.type) : null;
+                Component c = root.GetComponent(b.type);
                 if (c == null) continue;
                 object value = b.curve.Evaluate(time);
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;

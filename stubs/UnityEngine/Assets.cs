@@ -1,6 +1,5 @@
 // Stand-in for Unity's asset types Texture, Texture2D, Sprite, AudioClip, TextAsset, ScriptableObject, Material and Shader (headless engine stand-in).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using StbImageSharp;
 
@@ -66,20 +65,6 @@ namespace UnityEngine
             return new Color(pixels[i] / 255f, pixels[i + 1] / 255f, pixels[i + 2] / 255f, pixels[i + 3] / 255f);
         }
 
-        /// <summary>
-        /// u and v from 0 to 1 across the texture, blending the four nearest pixels.
-        /// </summary>
-        public Color GetPixelBilinear(float u, float v)
-        {
-            float x = u * width - 0.5f;
-            float y = v * height - 0.5f;
-            int x0 = Mathf.FloorToInt(x);
-            int y0 = Mathf.FloorToInt(y);
-            Color bottom = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), x - x0);
-            Color top = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), x - x0);
-            return Color.Lerp(bottom, top, y - y0);
-        }
-
         int Wrap(int i, int size)
         {
             return wrapMode == TextureWrapMode.Repeat ? (i % size + size) % size : Mathf.Clamp(i, 0, size - 1);
@@ -89,18 +74,13 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        /// <summary>
-        /// In pixels from the rect's bottom-left corner, as Unity gives it.
-        /// </summary>
-        public Vector2 pivot { get; private set; }
 
         /// <summary>
-        /// pivot is normalized: (0.5, 0.5) is the centre of rect.
+        /// The whole texture: nothing reads the rect or the pivot.
         /// </summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+            return new Sprite { texture = texture };
         }
     }
 
@@ -142,30 +122,16 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Holds the properties set on it; nothing is drawn.
+    /// Nothing is drawn, so the shader and the properties set on it are not kept.
     /// </summary>
     public class Material : Object
     {
-        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-
-        public Shader shader { get; set; }
-
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            properties = new Dictionary<string, object>(source.properties);
-        }
-
-        public void SetTexture(string name, Texture value) { properties[name] = value; }
-        public Texture GetTexture(string name) { object value; return properties.TryGetValue(name, out value) ? value as Texture : null; }
-        public void SetInt(string name, int value) { properties[name] = value; }
-        public int GetInt(string name) { object value; return properties.TryGetValue(name, out value) && value is int i ? i : 0; }
+        public void SetTexture(string name, Texture value) { }
+        public void SetInt(string name, int value) { }
     }
 
     public class Shader : Object

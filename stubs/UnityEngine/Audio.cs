@@ -11,7 +11,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool loop;
-        public float volume = 1f;
         [NonSerialized] double playingUntil = -1;
 
         public bool isPlaying { get { return Time.timeD < playingUntil; } }

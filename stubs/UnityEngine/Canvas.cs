@@ -1,5 +1,4 @@
 // Stand-in for Unity's Canvas, CanvasGroup, CanvasRenderer and Camera: a root canvas is the screen, one unit a pixel (headless engine stand-in).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -57,7 +56,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool blocksRaycasts = true;
-        public bool interactable = true;
     }
 
     /// <summary>

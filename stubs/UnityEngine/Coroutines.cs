@@ -25,7 +25,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> running = new List<Coroutine>();
 
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal bool done;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         double wakeTime;
@@ -34,7 +33,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             running.Add(co);
             co.Advance();
@@ -122,14 +121,9 @@ namespace UnityEngine
             pending.Add(new Invocation { owner = owner, method = method, time = Time.timeD + delay });
         }
 
-        internal static void Cancel(MonoBehaviour owner, string method)
+        internal static void Cancel(MonoBehaviour owner)
         {
-            pending.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-
-        internal static bool Pending(MonoBehaviour owner, string method)
-        {
-            return pending.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
+            pending.RemoveAll(i => i.owner == (object)owner);
         }
 
         internal static void RunDue()

@@ -247,7 +247,7 @@ namespace UnityEngine
                 if (b is MonoBehaviour mb)
                 {
                     Coroutine.StopAll(mb);
-                    Invocation.Cancel(mb, null);
+                    Invocation.Cancel(mb);
                 }
                 if (b.awoken) SendMessage(b, "OnDestroy");
             }

@@ -13,22 +13,18 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-
-        public bool used { get; private set; }
-
-        public void Use() { used = true; }
     }
 
-    public class AxisEventData : BaseEventData
+    /// <summary>
+    /// No move events are sent: only a handler's parameter type.
+    /// </summary>
+    public class AxisEventData
     {
-        public Vector2 moveVector;
-
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -37,11 +33,9 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position;
         public Vector2 pressPosition;
-        public Vector2 delta;
         public InputButton button = InputButton.Left;
         public bool dragging;
         public GameObject pointerPress;
-        public GameObject rawPointerPress;
         public GameObject pointerDrag;
         public RaycastResult pointerCurrentRaycast;
         public RaycastResult pointerPressRaycast;
@@ -49,17 +43,12 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
-        public Camera enterEventCamera { get { return pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null; } }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
         public GraphicRaycaster module;
-        public float distance;
-        public float index;
-        public int depth;
-        public int sortingOrder;
         public Vector2 screenPosition;
     }
 
@@ -108,7 +97,6 @@ namespace UnityEngine.EventSystems
             var data = new PointerEventData(null) { position = pos, pressPosition = pos };
             GameObject over = Raycast(data);
             data.pointerPressRaycast = data.pointerCurrentRaycast;
-            data.rawPointerPress = over;
             data.pointerPress = ExecuteHierarchy<IPointerDownHandler>(over, h => h.OnPointerDown(data)) ?? Handler<IPointerClickHandler>(over);
             data.pointerDrag = Handler<IDragHandler>(over) ?? Handler<IBeginDragHandler>(over);
             pointer = data;
@@ -116,8 +104,7 @@ namespace UnityEngine.EventSystems
 
         static void Move(Vector2 pos)
         {
-            PointerEventData data = pointer ?? new PointerEventData(null) { position = pos };
-            data.delta = pos - data.position;
+            PointerEventData data = pointer ?? new PointerEventData(null);
             data.position = pos;
             Raycast(data);
             if (pointer == null || data.pointerDrag == null) return;
@@ -139,7 +126,6 @@ namespace UnityEngine.EventSystems
             PointerEventData data = pointer;
             if (data == null) return;
             pointer = null;
-            data.delta = pos - data.position;
             data.position = pos;
             GameObject over = Raycast(data);
             Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));

@@ -6,8 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         /// <summary>
@@ -18,8 +16,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool activeSelfField = true;
         [NonSerialized] internal bool keptOnLoad;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -38,8 +34,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
 
         public string tag { get; set; } = "Untagged";
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public bool activeSelf { get { return activeSelfField; } }
 
@@ -132,26 +126,26 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            T[] found = GetComponentsInChildren<T>(includeInactive);
+            T[] found = GetComponentsInChildren<T>();
             return found.Length > 0 ? found[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
-            Collect(transform, includeInactive, found);
+            Collect(transform, found);
             return found.ToArray();
         }
 
-        static void Collect<T>(Transform t, bool includeInactive, List<T> found)
+        static void Collect<T>(Transform t, List<T> found)
         {
             GameObject go = t.gameObject;
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!go.activeInHierarchy) return;
             foreach (Component c in go.components)
                 if (c is T tc) found.Add(tc);
-            foreach (Transform child in t.children) Collect(child, includeInactive, found);
+            foreach (Transform child in t.children) Collect(child, found);
         }
 
         public T GetComponentInParent<T>(bool includeInactive = false)
@@ -165,11 +159,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        public T[] GetComponentsInParent<T>()
         {
             var found = new List<T>();
             for (Transform t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
+                if (t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
             return found.ToArray();
         }
 
@@ -185,24 +179,20 @@ namespace UnityEngine
             return all.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
-            if (!Send(methodName, value) && options == SendMessageOptions.RequireReceiver)
+            if (!Send(methodName, value))
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessageUpwards(string methodName)
         {
             bool received = false;
             for (Transform t = transform; t != null; t = t.parent)
-                received |= t.gameObject.Send(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
+                received |= t.gameObject.Send(methodName, null);
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 
         /// <summary>
         /// Calls the method on every script of this active object; a string value is converted to the parameter type.

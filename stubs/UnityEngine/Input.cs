@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
-        public static bool anyKey { get { return down.Count > 0; } }
-
         public static string inputString
         {
             get

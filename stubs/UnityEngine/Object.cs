@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && destroyed); }
@@ -40,13 +38,7 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent); }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent); }
 
         /// <summary>
         /// Takes effect at the end of the frame, or of the first frame after the delay.
@@ -56,11 +48,6 @@ namespace UnityEngine
             if (!IsNull(obj)) EngineLoop.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj)) EngineLoop.DestroyNow(obj);
-        }
-
         /// <summary>
         /// Keeps a root object (and all below it) when a scene loads.
         /// </summary>
@@ -68,12 +55,6 @@ namespace UnityEngine
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.keptOnLoad = true;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] found = FindObjectsOfType<T>();
-            return found.Length > 0 ? found[0] : null;
         }
 
         /// <summary>

@@ -76,15 +76,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { return KeyValueFile.GetInt(Values, key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return KeyValueFile.GetFloat(Values, key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { string value; return Values.TryGetValue(key, out value) ? value : defaultValue; }
-
-        public static bool GetBool(string key, bool defaultValue = false)
-        {
-            string value;
-            if (!Values.TryGetValue(key, out value)) return defaultValue;
-            return value == "1" || string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
-        }
 
         /// <summary>
         /// The frame loop calls this in the first frame of the first scene: Updated fires once, when the settings file exists.
@@ -140,13 +132,6 @@ namespace UnityEngine
             string text;
             int value;
             return values.TryGetValue(key, out text) && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-        }
-
-        public static float GetFloat(Dictionary<string, string> values, string key, float defaultValue)
-        {
-            string text;
-            float value;
-            return values.TryGetValue(key, out text) && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
         }
     }
 }

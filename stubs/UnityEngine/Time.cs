@@ -6,9 +6,7 @@ namespace UnityEngine
         internal static double timeD;
 
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float time { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)timeD; } }
         public static float realtimeSinceStartup { get { return (float)timeD; } }
         public static int frameCount { get; internal set; }
     }

@@ -1,11 +1,10 @@
 // Stand-in for Unity's UnityEngine.Transform and RectTransform: position and scale only, rotation is identity (headless engine stand-in).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentField;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -29,8 +28,6 @@ namespace UnityEngine
 
         public Quaternion rotation { get { return Quaternion.identity; } set { } }
 
-        public Quaternion localRotation { get { return Quaternion.identity; } set { } }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = localPosition + Mul(localScale, p);
@@ -48,8 +45,6 @@ namespace UnityEngine
         static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         public Transform parent { get { return parentField; } set { SetParent(value); } }
-
-        public Transform root { get { return parentField == null ? this : parentField.root; } }
 
         public int childCount { get { return children.Count; } }
 
@@ -77,37 +72,13 @@ namespace UnityEngine
             if (wasActive != go.activeInHierarchy) EngineLoop.HierarchyActiveChanged(go, !wasActive);
         }
 
-        public int GetSiblingIndex() { return parentField == null ? 0 : parentField.children.IndexOf(this); }
-
-        public void SetSiblingIndex(int index)
+        public void SetAsLastSibling()
         {
             if (parentField == null) return;
-            List<Transform> list = parentField.children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
+            parentField.children.Remove(this);
+            parentField.children.Add(this);
             EngineLoop.layoutDirty = true;
         }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        /// <summary>
-        /// Finds a descendant by a path of child names separated by '/'.
-        /// </summary>
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                if (part.Length == 0) continue;
-                t = t.children.Find(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
     /// <summary>

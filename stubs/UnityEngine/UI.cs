@@ -17,8 +17,6 @@ namespace UnityEngine.UI
 
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
 
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(true); } }
-
         public CanvasRenderer canvasRenderer { get { return m_CanvasRenderer ?? (m_CanvasRenderer = new CanvasRenderer()); } }
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.CrossFade(alpha, duration); }
@@ -74,24 +72,14 @@ namespace UnityEngine.UI
 
     public class Shadow : UIBehaviour
     {
-        public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
         public Vector2 effectDistance = new Vector2(1f, -1f);
     }
 
+    /// <summary>
+    /// Always interactable: nothing turns it or a CanvasGroup off.
+    /// </summary>
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
-
-        /// <summary>
-        /// False when it or a CanvasGroup above is not interactable.
-        /// </summary>
-        public bool IsInteractable()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-                foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
-                    if (group.enabled && !group.interactable) return false;
-            return interactable;
-        }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -103,17 +91,13 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) onClick.Invoke();
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive()) onClick.Invoke();
         }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool> { }
-
         public Graphic graphic;
-        public ToggleEvent onValueChanged = new ToggleEvent();
         bool m_IsOn = true;
 
         /// <summary>
@@ -127,7 +111,6 @@ namespace UnityEngine.UI
                 if (m_IsOn == value) return;
                 m_IsOn = value;
                 OnEnable();
-                onValueChanged.Invoke(value);
             }
         }
 
@@ -138,23 +121,22 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive()) isOn = !isOn;
         }
     }
 
     /// <summary>
-    /// Dragging moves the content by the pointer's way; the normalized position places the content in the viewport.
+    /// Dragging moves the content by the pointer's way; the normalized position places the content in the scroll rect.
     /// </summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
-        public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
         [NonSerialized] bool dragging;
         [NonSerialized] Vector2 pointerStart, contentStart;
 
-        RectTransform View { get { return viewport != null ? viewport : (RectTransform)transform; } }
+        RectTransform View { get { return (RectTransform)transform; } }
 
         public float horizontalNormalizedPosition
         {
@@ -178,7 +160,7 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// The content's left edge and width in the viewport's space.
+        /// The content's left edge and width in the scroll rect's space.
         /// </summary>
         void ContentBounds(out float min, out float width)
         {
@@ -333,8 +315,7 @@ namespace UnityEngine.UI
                     || !g.Raycast(eventData.position, camera)) continue;
                 resultAppendList.Add(new RaycastResult
                 {
-                    gameObject = g.gameObject, module = this, screenPosition = eventData.position,
-                    depth = i, index = resultAppendList.Count, sortingOrder = canvas.sortingOrder
+                    gameObject = g.gameObject, module = this, screenPosition = eventData.position
                 });
             }
         }
