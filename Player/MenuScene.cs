@@ -53,7 +53,6 @@ static class MenuScene
         BuildMuteWarning(root);
 
         var back = Ui.Node(root, "Back Key", Vector2.zero, Vector2.zero).AddComponent<BackKeyEvent>();
-        back.backKeyEvent = Prefabs.Event(back.backKeyEvent);
         back.backKeyEvent.AddListener(Application.Quit);
 
         var finger = Ui.Node(root, "Finger", Vector2.zero, new Vector2(100, 100)).AddComponent<Finger>();
@@ -112,7 +111,6 @@ static class MenuScene
         }
 
         var select = view.AddComponent<MyLevelSelect>();
-        select.onCurrentPageChanged = Prefabs.Event(select.onCurrentPageChanged);
         select.easeType = CameraTransitions.EaseType.Quad;
         select.easeMode = CameraTransitions.EaseMode.InOut;
         select.easeTime = 0.6f;
@@ -123,7 +121,7 @@ static class MenuScene
         var selector = Ui.Node(root, "Page Selector", Vector2.zero, new Vector2(400, 140));
         Anchor(selector.transform, new Vector2(0.5f, 0), new Vector2(0, 120));
         var grid = selector.AddComponent<GridLayoutGroup>();
-        grid.constraint = GridLayoutGroup.Constraint.FixedRowCount;
+        grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
         grid.childAlignment = TextAnchor.MiddleCenter;
         selector.AddComponent<PageSelectorGridResizer>().grid = grid;
         for (int p = 0; p < pageCount; p++)

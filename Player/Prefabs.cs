@@ -35,14 +35,6 @@ static class Prefabs
         return Ui.Button(panel, "Close", pos, ButtonSize, "Close", popup.Close);
     }
 
-    /// <summary>
-    /// A UnityEvent field as the inspector leaves it: created, never null.
-    /// </summary>
-    public static UnityEvent Event(UnityEvent e)
-    {
-        return e ?? new UnityEvent();
-    }
-
     public static GameObject ParentalGate(Transform prefabRoot)
     {
         Transform panel;
@@ -80,7 +72,6 @@ static class Prefabs
         var about = go.AddComponent<About>();
         go.AddComponent<ParentalGateOpenURL>().parentalGatePrefab = parentalGate;
         var back = go.AddComponent<BackKeyEvent>();
-        back.backKeyEvent = Event(back.backKeyEvent);
         back.backKeyEvent.AddListener(popup.Close);
 
         about.labelVersion = Ui.Label(panel, "Version", new Vector2(0, 620), new Vector2(1500, 100), string.Empty);

@@ -27,7 +27,6 @@ static class PuzzleScene
         var play = playObj.AddComponent<PlayControl>();
         play.puzzlePage1 = page1;
         play.puzzlePage2 = page2;
-        play.onPageChanged = Prefabs.Event(play.onPageChanged);
         playObj.AddComponent<GALogScreen>().screenName = "Play";
         page1.puzzleControl.buttonNext.onClick.AddListener(play.PlayNextPuzzle);
         page2.puzzleControl.buttonNext.onClick.AddListener(play.PlayNextPuzzle);
@@ -36,7 +35,6 @@ static class PuzzleScene
         canvas.GetComponent<MyGraphicRaycaster>().DoCanDragTest = true;
         var root = canvas.transform;
         var back = canvas.gameObject.AddComponent<BackKeyEvent>();
-        back.backKeyEvent = Prefabs.Event(back.backKeyEvent);
         back.backKeyEvent.AddListener(() => AppSceneLoader.LoadSceneTransition(AppScenes.Scene_Main));
 
         // The editor's tools: hidden at start by ShowHideEditorPane.
@@ -80,7 +78,7 @@ static class PuzzleScene
         background.defaultTexture = new Texture2D(4, 4) { name = "DefaultBackground" };
 
         // The puzzle image: 6 canvas units an image pixel, placed and scaled by AspectScaler.
-        var image = Ui.Image(root, n + " Puzzle", Vector2.zero, new Vector2(1536, 1152));
+        var image = Ui.Image(root, n + " Puzzle", Vector2.zero, new Vector2(1024, 768));
         image.gameObject.AddComponent<AspectScaler>();
         image.gameObject.AddComponent<Shadow>();
         var control = image.gameObject.AddComponent<PuzzleControl>();
@@ -140,7 +138,6 @@ static class PuzzleScene
         generator.generationTime = 4f;
         generator.disablePanelTime = 3f;
         generator.balloonSpeed = new Vector2(500, 800);
-        generator.onFinishBalloons = Prefabs.Event(generator.onFinishBalloons);
         control.balloonGenerator = generator;
         return page;
     }
@@ -183,7 +180,6 @@ static class PuzzleScene
         var popup = root.AddComponent<MyPopup>();
         var about = root.AddComponent<About>();
         var back = root.AddComponent<BackKeyEvent>();
-        back.backKeyEvent = Prefabs.Event(back.backKeyEvent);
         back.backKeyEvent.AddListener(popup.Close);
         Ui.Image(panel, "Buy Popup Image", new Vector2(0, 120), new Vector2(640, 480)).gameObject.AddComponent<LoadBuyDialogImage>();
         Ui.Button(panel, "Buy Popup Purchase", new Vector2(-220, -330), new Vector2(360, 140), "Purchase", about.OnPurchaseClick);

@@ -1,13 +1,15 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using Xunit;
 
 /// <summary>
-/// The real Player as a new user runs it: a fresh prefs file (or the given lines), the given
-/// UNITY_* settings, the typed commands. Type() answers what the commands printed, End() the rest.
+/// The real Player as a new user runs it: a fresh prefs file (or the given lines), the given UNITY_*
+/// settings (UNITY_REMOTE_SETTINGS=the file's lines), the typed commands (';' between them).
 /// </summary>
 sealed class PlayerRun
 {
@@ -16,7 +18,7 @@ sealed class PlayerRun
     static readonly string Dll = FindPlayer();
 
     readonly Process p;
-    readonly string prefsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+    readonly string prefsFile = Path.GetTempFileName(), remoteFile = Path.GetTempFileName();
     readonly StringBuilder all = new StringBuilder();
 
     public string Out { get { return all.ToString(); } }
@@ -33,14 +35,18 @@ sealed class PlayerRun
 
     public PlayerRun(string prefs = "", params string[] env)
     {
-        if (prefs != "")
-            File.WriteAllText(prefsFile, prefs.Replace(';', '\n'));
-        var info = new ProcessStartInfo("dotnet", "\"" + Dll + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+        File.WriteAllText(prefsFile, prefs.Replace(';', '\n'));
+        var info = new ProcessStartInfo("dotnet", "\"" + Dll + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
         foreach (var key in info.Environment.Keys.Where(k => k.StartsWith("UNITY_")).ToList())
             info.Environment.Remove(key);
         info.Environment["UNITY_PREFS"] = prefsFile;
         foreach (var e in env)
-            info.Environment[e.Split('=')[0]] = e.Substring(e.IndexOf('=') + 1);
+        {
+            string key = e.Split('=')[0], value = e.Substring(key.Length + 1);
+            if (key == "UNITY_REMOTE_SETTINGS")
+                File.WriteAllText(remoteFile, value.Replace(';', '\n'));
+            info.Environment[key] = key == "UNITY_REMOTE_SETTINGS" ? remoteFile : value;
+        }
         p = Process.Start(info);
     }
 
@@ -50,7 +56,7 @@ sealed class PlayerRun
     }
 
     /// <summary>
-    /// Types the commands (';' or newline between them) and returns what they printed.
+    /// Types the commands and returns what they printed.
     /// </summary>
     public string Type(string commands)
     {
@@ -71,27 +77,55 @@ sealed class PlayerRun
         all.Append(p.StandardOutput.ReadToEnd());
         if (!p.WaitForExit(60000))
             p.Kill();
-        Prefs = File.Exists(prefsFile) ? File.ReadAllText(prefsFile) : "";
+        Prefs = File.ReadAllText(prefsFile);
         File.Delete(prefsFile);
+        File.Delete(remoteFile);
         return this;
     }
 
     /// <summary>
-    /// The parental gate's digits, read from its words in the last `screen`.
+    /// The parental gate's digits, from its words ("two, seven") or the last `screen` showing them.
     /// </summary>
     public static string GateDigits(string screen)
     {
-        var words = Regex.Matches(screen, "DigitsToEnter \\[.*text=\"(.*)\"").Last().Groups[1].Value.Split(", ");
-        return string.Concat(words.Select(w => Array.IndexOf(Words, w)));
+        var shown = Regex.Matches(screen, "DigitsToEnter \\[.*text=\"(.*)\"");
+        var words = shown.Count > 0 ? shown.Last().Groups[1].Value : screen;
+        return string.Concat(words.Split(", ").Select(w => Array.IndexOf(Words, w)));
     }
 
     /// <summary>
-    /// The centre of NAME in the last `screen` that shows it.
+    /// NAME's screen rect (x, y, width, height) in the last `screen` showing it.
     /// </summary>
-    public static (float x, float y) Centre(string screen, string name)
+    public static float[] Box(string screen, string name)
     {
         var m = Regex.Matches(screen, "^" + Regex.Escape(name) + " \\[(-?\\d+),(-?\\d+),(\\d+),(\\d+)\\]", RegexOptions.Multiline).Last();
-        Func<int, float> g = i => float.Parse(m.Groups[i].Value);
-        return (g(1) + g(3) / 2, g(2) + g(4) / 2);
+        return Enumerable.Range(1, 4).Select(i => float.Parse(m.Groups[i].Value)).ToArray();
+    }
+
+    /// <summary>
+    /// NAME's centre is within 15 units of the point "X Y" (a dragged part trails the finger by up to 12).
+    /// </summary>
+    public static void At(string screen, string name, string xy)
+    {
+        var b = Box(screen, name);
+        var p = xy.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+        Assert.True(Math.Abs(b[0] + b[2] / 2 - p[0]) <= 15 && Math.Abs(b[1] + b[3] / 2 - p[1]) <= 15, name + " at " + string.Join(",", b));
+    }
+
+    public static string Xy(float x, float y)
+    {
+        return FormattableString.Invariant($"{x} {y}");
+    }
+
+    public static void Shows(string output, params string[] texts)
+    {
+        foreach (var text in texts)
+            Assert.Contains(text, output);
+    }
+
+    public static void Lacks(string output, params string[] texts)
+    {
+        foreach (var text in texts)
+            Assert.DoesNotContain(text, output);
     }
 }

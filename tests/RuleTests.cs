@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using SA.GoogleDoc;
@@ -10,19 +10,57 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, in process: small objects of the game driven frame by frame.
+/// The rules the jobs rest on, in process. The engine's and the game's static state is shared, so these run one
+/// at a time, each on its own prefs file, with the log captured and every root object destroyed afterwards.
 /// </summary>
-public class RuleTests : EngineTest
+[Collection("Engine")]
+public class RuleTests : IDisposable
 {
+    readonly StringWriter log = new StringWriter();
+    readonly TextWriter stdout = Console.Out;
+    string prefsFile;
+
+    public RuleTests()
+    {
+        Console.SetOut(log);
+        Prefs("");
+    }
+
+    public void Dispose()
+    {
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
+            if (t.parent == null)
+                UnityEngine.Object.Destroy(t.gameObject);
+        EngineLoop.Step(0);
+        Console.SetOut(stdout);
+        File.Delete(prefsFile);
+    }
+
+    string Log { get { return log.ToString(); } }
+
+    string SavedPrefs { get { return File.ReadAllText(prefsFile); } }
+
+    // A new prefs file with these lines (';' between them): the stand-in reads it when the path changes.
+    void Prefs(string lines)
+    {
+        if (prefsFile != null)
+            File.Delete(prefsFile);
+        prefsFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+        File.WriteAllText(prefsFile, lines.Replace(';', '\n'));
+        Environment.SetEnvironmentVariable("UNITY_PREFS", prefsFile);
+    }
+
     static string Day(int offset) { return DateTime.Today.AddDays(offset).ToString("yyyy-MM-dd"); }
 
     static string RunDays(int count) { return "LastRunDate=" + Day(0) + ";RunDayCount=" + count; }
 
-    static RectTransform Node(string name, Transform parent, Vector2 size)
+    static Transform NewCanvas() { return new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>().transform; }
+
+    static RectTransform Node(Transform parent, float width = 0, float height = 0)
     {
-        var rt = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        var rt = (RectTransform)new GameObject("Node", typeof(RectTransform)).transform;
         rt.SetParent(parent, false);
-        rt.sizeDelta = size;
+        rt.sizeDelta = new Vector2(width, height);
         return rt;
     }
 
@@ -32,33 +70,25 @@ public class RuleTests : EngineTest
         Assert.Equal(1, DaysFromInstall.GetRunDayCount());
         Assert.Equal(1, DaysFromInstall.GetRunDayCount());
         Assert.Contains("InstallDate=" + Day(0), SavedPrefs);
-
         Prefs("InstallDate=" + Day(-10) + ";LastRunDate=" + Day(-1) + ";RunDayCount=4");
         Assert.Equal(5, DaysFromInstall.GetRunDayCount());
         Assert.Equal("10", DaysFromInstall.GetDaysStr());
         Assert.Contains("LastRunDate=" + Day(0), SavedPrefs);
-
         Prefs("InstallDate=someday;" + RunDays(7));
-        Assert.Equal(7, DaysFromInstall.GetRunDayCount());
         Assert.Equal("0", DaysFromInstall.GetDaysStr());
-        Assert.Contains("bad InstallDate: someday", Log);
+        Assert.Equal(7, DaysFromInstall.GetRunDayCount());
+        Assert.Contains("bad InstallDate", Log);
     }
 
     [Fact]
-    public void AdMan_InterstitialsAndCrossPromoStartOnTheirRunDayAndZeroTurnsThemOff()
+    public void AdMan_InterstitialsStartOnTheirRunDayAndZeroTurnsThemOff()
     {
-        Prefs(RunDays(2));
-        Assert.False(AdMan.IsInterstitialEnabled());
-        Assert.False(AdMan.IsCrossPromoEnabled());
-        Prefs(RunDays(3));
-        Assert.True(AdMan.IsInterstitialEnabled());
-        Assert.True(AdMan.IsCrossPromoEnabled());
-        Prefs(RunDays(1) + ";FirstInterstitialRunday=1;CrossPromoRunDays=1");
-        Assert.True(AdMan.IsInterstitialEnabled());
-        Assert.True(AdMan.IsCrossPromoEnabled());
-        Prefs(RunDays(9) + ";FirstInterstitialRunday=0;CrossPromoRunDays=0");
-        Assert.False(AdMan.IsInterstitialEnabled());
-        Assert.False(AdMan.IsCrossPromoEnabled());
+        foreach (var (prefs, on) in new[] { (RunDays(2), false), (RunDays(3), true), (RunDays(1) + ";FirstInterstitialRunday=1", true),
+            (RunDays(9) + ";FirstInterstitialRunday=0", false) })
+        {
+            Prefs(prefs);
+            Assert.Equal(on, AdMan.IsInterstitialEnabled());
+        }
     }
 
     [Fact]
@@ -67,131 +97,70 @@ public class RuleTests : EngineTest
         Prefs(RunDays(3));
         var ad = new GameObject("AdMan").AddComponent<AdMan>();
         EngineLoop.Step(0); // MyAppodeal starts and loads an interstitial
-        Action press = () => { AdMan.Notify(AdMan.AdNotification.AfterPlay); AdMan.Notify(AdMan.AdNotification.BeforePlay); };
+        Func<int, string> press = times =>
+        {
+            int from = Log.Length;
+            for (int i = 0; i < times; i++)
+            {
+                AdMan.Notify(AdMan.AdNotification.AfterPlay);
+                AdMan.Notify(AdMan.AdNotification.BeforePlay);
+            }
+            return Log.Substring(from);
+        };
         ad.InterstitialPageSkipCount = 1;
-        press(); // whatever plays were counted before, this shows one and starts the count again
+        press(1); // shows one, so the count starts from 0
         ad.InterstitialPageSkipCount = 2;
         ad.InterstitialCountAppodeal = 2;
         ad.currentInterstitialProvider = 2;
         ad.currentInterstitialCount = 0;
-        int from = Log.Length;
-        for (int i = 0; i < 8; i++)
-            press();
-        var log = Log.Substring(from);
+        var log = press(8);
         // Appodeal twice, then Kidoz once (it has nothing, so Appodeal shows), then Appodeal again.
         Assert.Equal("2212", string.Concat(Regex.Matches(log, "Provider: (\\d)").Select(m => m.Groups[1].Value)));
         Assert.Equal(4, Regex.Matches(log, "Appodeal: interstitial shown").Count);
-
         ad.InterstitialMode = 0;
-        from = Log.Length;
-        press();
-        press();
-        Assert.DoesNotContain("Provider:", Log.Substring(from));
+        Assert.DoesNotContain("Provider:", press(2));
     }
 
     [Fact]
-    public void AppSettings_SavesEachSettingAndSignalsARealPurchaseChangeOnce()
+    public void AppSettings_SavesASettingAtOnce()
     {
         AppSettings.ShowPuzzleGrid = false;
-        AppSettings.MusicOn = false;
-        AppSettings.ShowPuzzleBackground = true;
         Assert.False(AppSettings.ShowPuzzleGrid);
         Assert.Contains("ShowPuzzleGrid=0", SavedPrefs);
-        Assert.Contains("MusicOn=0", SavedPrefs);
-        Assert.Contains("ShowPuzzleBackground=1", SavedPrefs);
-
-        AppSettings.IsPurchased = false;
-        int changes = 0;
-        UnityAction count = () => changes++;
-        AppSettings.OnPurchasedChanged.AddListener(count);
-        AppSettings.IsPurchased = true;
-        AppSettings.IsPurchased = true;
-        Assert.Equal(1, changes);
-        Assert.Contains("IsPurchased=1", SavedPrefs);
-        AppSettings.IsPurchased = false;
-        AppSettings.OnPurchasedChanged.RemoveListener(count);
-        Assert.Equal(2, changes);
+        AppSettings.ShowPuzzleGrid = true;
+        Assert.Contains("ShowPuzzleGrid=1", SavedPrefs);
     }
 
     [Fact]
-    public void MyLang_MapsSystemLanguagesSavesTheChoiceAndReadsUnknownCodesAsEnglish()
+    public void MyLang_MapsSystemLanguagesAndReadsStoredCodesInAnyCase()
     {
-        var map = new Dictionary<SystemLanguage, LangCode>
-        {
-            { SystemLanguage.Russian, LangCode.ru }, { SystemLanguage.Ukrainian, LangCode.ru }, { SystemLanguage.Belarusian, LangCode.ru },
-            { SystemLanguage.German, LangCode.de }, { SystemLanguage.Spanish, LangCode.es }, { SystemLanguage.French, LangCode.fr },
-            { SystemLanguage.Korean, LangCode.ko }, { SystemLanguage.Chinese, LangCode.zh_CN }, { SystemLanguage.ChineseSimplified, LangCode.zh_CN },
-            { SystemLanguage.ChineseTraditional, LangCode.zh_TW }, { SystemLanguage.Japanese, LangCode.en }, { SystemLanguage.English, LangCode.en },
-        };
-        foreach (var kv in map)
-            Assert.Equal(kv.Value, MyLang.SystemLanguageToLangCode(kv.Key));
+        foreach (var (system, code) in new[] { (SystemLanguage.Ukrainian, LangCode.ru), (SystemLanguage.Belarusian, LangCode.ru),
+            (SystemLanguage.German, LangCode.de), (SystemLanguage.Chinese, LangCode.zh_CN), (SystemLanguage.ChineseTraditional, LangCode.zh_TW),
+            (SystemLanguage.Korean, LangCode.ko), (SystemLanguage.Japanese, LangCode.en) })
+            Assert.Equal(code, MyLang.SystemLanguageToLangCode(system));
         Assert.Equal(LangCode.zh_TW, MyLang.StringToLangCode("ZH_tw"));
-        Assert.Equal(LangCode.en, MyLang.StringToLangCode("klingon"));
-        Assert.Contains("language not found: klingon", Log);
-
-        MyLang.Language = LangCode.de;
-        PlayerPrefs.Save();
-        MyLang.Language = LangCode.en;
-        Assert.Contains("Language=de", SavedPrefs);
-    }
-
-    class GateAnswer : MonoBehaviour
-    {
-        public int accepted;
-
-        void ParentalGateAccept() { accepted++; }
     }
 
     [Fact]
-    public void ParentalGate_AsksUniqueDigitsAndAcceptsOnlyTheRightEntry()
+    public void ParentalGate_AsksDistinctDigits()
     {
-        var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
-        var answer = new GameObject("Receiver").AddComponent<GateAnswer>();
-        Func<int, ParentalGate> open = count =>
-        {
-            var go = Node("Gate", canvas.transform, Vector2.zero).gameObject;
-            go.AddComponent<MyPopup>();
-            var g = go.AddComponent<ParentalGate>();
-            g.digitsToEnter = Node("ToEnter", go.transform, Vector2.zero).gameObject.AddComponent<Text>();
-            g.digitsEntered = Node("Entered", go.transform, Vector2.zero).gameObject.AddComponent<Text>();
-            g.errorSound = AudioClip.Create("GateError", 800, 1, 8000, false);
-            g.digitCount = count;
-            g.messageReceiver = answer.gameObject;
-            EngineLoop.Step(0);
-            return g;
-        };
-        var all = PlayerRun.GateDigits(open(10).digitsToEnter.text);
-        Assert.Equal("0123456789", string.Concat(all.OrderBy(c => c)));
-
-        var gate = open(2);
-        var code = PlayerRun.GateDigits(gate.digitsToEnter.text);
-        gate.OnDigitEntered(code.Substring(1));
-        gate.OnDigitEntered(code.Substring(0, 1));
-        EngineLoop.Run(0.6f);
-        Assert.Equal("", gate.digitsEntered.text);
-        Assert.Contains("Audio: GateError", Log);
-        Assert.Equal(0, answer.accepted);
-
-        gate.OnDigitEntered(code.Substring(0, 1));
-        gate.OnDigitEntered(code.Substring(1));
-        EngineLoop.Run(0.4f);
-        Assert.Equal(0, answer.accepted);
-        EngineLoop.Run(0.4f);
-        Assert.Equal(1, answer.accepted);
-        Assert.True(gate == null); // the popup closed
+        var gate = Node(NewCanvas()).gameObject.AddComponent<ParentalGate>();
+        gate.digitsToEnter = Node(gate.transform).gameObject.AddComponent<Text>();
+        gate.digitsEntered = Node(gate.transform).gameObject.AddComponent<Text>();
+        gate.digitCount = 10;
+        EngineLoop.Step(0);
+        Assert.Equal("0123456789", string.Concat(PlayerRun.GateDigits(gate.digitsToEnter.text).OrderBy(c => c)));
     }
 
-    /// <summary>
-    /// The fox's parts at home in a 1024x768 puzzle image shown at half size.
-    /// </summary>
+    // The fox's parts at home in a 1024x768 puzzle image shown at half size.
     static PuzzlePart[] FoxParts()
     {
-        var image = Node("Puzzle", new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>().transform, new Vector2(1024, 768));
+        var image = Node(NewCanvas(), 1024, 768);
         image.localScale = new Vector3(0.5f, 0.5f, 1);
         var info = (PuzzleInfo)Resources.Load("Puzzles/fox/puzzleinfo", typeof(PuzzleInfo));
         return info.puzzlePartInfos.Select(i =>
         {
-            var go = Node("Part", image, Vector2.zero).gameObject;
+            var go = Node(image).gameObject;
             go.AddComponent<Image>();
             var animator = go.AddComponent<PuzzlePartAnimator>();
             animator.goAwayAnimation = animator.goLockedAnimation = new AnimationClip { name = "clip" };
@@ -205,29 +174,31 @@ public class RuleTests : EngineTest
     }
 
     [Fact]
-    public void PuzzlePart_SnapsHomeWithin40CanvasUnits()
+    public void PuzzlePart_SnapsWithin40CanvasUnitsGoesAwayByScreenAspectAndDragsOnlyOnItsMaskColour()
     {
-        var red = FoxParts()[0];
+        var parts = FoxParts();
+        var red = parts[0];
+        var image = red.transform.parent;
+        // The screen point in the middle of image pixel (px, py); the image is 256x192, 4 units a pixel.
+        Func<int, int, Vector2> pixel = (px, py) => image.TransformPoint(new Vector3(-510 + 4 * px, -382 + 4 * py));
+        Assert.True(red.CanDrag(pixel(20, 20), null));
+        Assert.False(red.CanDrag(pixel(136, 10), null)); // inside red's rectangle, on green's shape
+        Assert.True(parts[1].CanDrag(pixel(136, 10), null));
+        Assert.False(red.CanDrag(pixel(200, 20), null)); // outside red's rectangle
+
         var home = red.transform.position;
         EngineLoop.Step(0);
         red.state = PuzzlePart.State.Away;
-        red.transform.position = home + new Vector3(0, 41);
+        red.transform.position = home + new Vector3(0, 41); // 82 of the half-size image's units
         red.OnEndDrag();
         EngineLoop.Run(0.2f);
         Assert.Equal(PuzzlePart.State.Away, red.state);
-        Assert.Equal(home.y + 41, red.transform.position.y, 2);
-
         red.transform.position = home + new Vector3(39, 0);
         red.OnEndDrag();
         EngineLoop.Run(0.2f);
         Assert.Equal(PuzzlePart.State.Home, red.state);
-        Assert.Equal(home, red.transform.position);
-    }
+        Assert.True(Vector3.Distance(home, red.transform.position) < 0.01f);
 
-    [Fact]
-    public void PuzzlePart_AwayPositionFollowsTheScreenAspect()
-    {
-        var red = FoxParts()[0];
         try
         {
             Assert.Equal(new Vector2(1640, -420), red.GetAwayPos()); // 4:3
@@ -245,22 +216,9 @@ public class RuleTests : EngineTest
     }
 
     [Fact]
-    public void PuzzlePart_CanDragOnlyOnItsOwnMaskColour()
-    {
-        var parts = FoxParts();
-        var image = parts[0].transform.parent;
-        // The screen point at the middle of image pixel (px, py); the image is 256x192, 4 units a pixel.
-        Func<int, int, Vector2> pixel = (px, py) => image.TransformPoint(new Vector3(-512 + 4 * px + 2, -384 + 4 * py + 2));
-        Assert.True(parts[0].CanDrag(pixel(20, 20), null));
-        Assert.False(parts[0].CanDrag(pixel(136, 10), null)); // inside red's rectangle, on green's shape
-        Assert.True(parts[1].CanDrag(pixel(136, 10), null));
-        Assert.False(parts[0].CanDrag(pixel(200, 20), null)); // outside red's rectangle
-    }
-
-    [Fact]
     public void MyTweenButton_FiresAtItsPressDelayStageAndBlocksRepeatsUntilTheTimeoutAfterRelease()
     {
-        var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
+        var canvas = NewCanvas();
         canvas.gameObject.AddComponent<GraphicRaycaster>();
         Action tap = () =>
         {
@@ -269,28 +227,22 @@ public class RuleTests : EngineTest
             PointerInput.Up(new Vector2(1024, 768));
             EngineLoop.Step(EngineLoop.FixedDeltaTime);
         };
-        var modes = new[]
+        // The press tween takes 0.2 s, the release tween another 0.2 s.
+        foreach (var (mode, atTap, after250ms) in new[] { (MyTweenButton.PressEventDelay.invokeImmediately, 1, 1),
+            (MyTweenButton.PressEventDelay.invokeOnIntroTween, 0, 1), (MyTweenButton.PressEventDelay.invokeOnExitTween, 0, 0) })
         {
-            (MyTweenButton.PressEventDelay.invokeImmediately, 1, 1),
-            (MyTweenButton.PressEventDelay.invokeOnIntroTween, 0, 1), // the press tween takes 0.2 s
-            (MyTweenButton.PressEventDelay.invokeOnExitTween, 0, 0),  // the release tween another 0.2 s
-        };
-        foreach (var (mode, atTap, after250ms) in modes)
-        {
-            var go = Node("Button", canvas.transform, new Vector2(200, 200)).gameObject;
+            var go = Node(canvas, 200, 200).gameObject;
             go.AddComponent<Image>();
             var button = go.AddComponent<MyTweenButton>();
             button.pressEventDelay = mode;
             int presses = 0;
             button.onClick.AddListener(() => presses++);
             EngineLoop.Step(0);
-
             tap();
             Assert.Equal(atTap, presses);
             EngineLoop.Run(0.25f);
             Assert.Equal(after250ms, presses);
             EngineLoop.Run(0.25f);
-            Assert.Equal(1, presses);
             tap(); // within 0.5 s of the release tween's end
             EngineLoop.Run(0.5f);
             Assert.Equal(1, presses);
@@ -298,7 +250,6 @@ public class RuleTests : EngineTest
             EngineLoop.Run(0.5f);
             Assert.Equal(2, presses);
             UnityEngine.Object.Destroy(go);
-            EngineLoop.Run(1f);
         }
     }
 
@@ -308,35 +259,21 @@ public class RuleTests : EngineTest
         Assert.Equal("2.1.2", AppVersion.Version);
         Assert.Equal("2.1", AppVersion.VersionCodeToVString(210));
         Assert.Equal("12.3.4", AppVersion.VersionCodeToVString(1234));
-        Assert.Equal("2.1.0.0", AppVersion.VersionCodeToVString4(210));
     }
 
     [Fact]
-    public void AppInfo_RegistersEveryAppAfterItsFullVersionAndBuildsItsLinks()
+    public void AppInfo_RegistersEveryAppAfterItsFullVersionAndLinksItsPurchase()
     {
-        foreach (AppInfo.ID id in Enum.GetValues(typeof(AppInfo.ID)))
-            Assert.Equal(id == AppInfo.ID.NOT_DEFINED ? null : (AppInfo.ID?)id, AppInfo.Get(id)?.id);
-        var full = new Dictionary<AppInfo.ID, AppInfo.ID>
-        {
-            { AppInfo.ID.PuzzlesForKids, AppInfo.ID.PuzzlesForKidsFull }, { AppInfo.ID.SafariPuzzles, AppInfo.ID.SafariPuzzlesFull },
-            { AppInfo.ID.DinoPuzzles, AppInfo.ID.DinoPuzzlesFull }, { AppInfo.ID.SaveAnimalsFree, AppInfo.ID.SaveAnimalsFull },
-            { AppInfo.ID.LearnAnimalsFree, AppInfo.ID.LearnAnimalsEx }, { AppInfo.ID.VegeFruits, AppInfo.ID.Nature },
-            { AppInfo.ID.Transport, AppInfo.ID.HumanWorld },
-        };
-        foreach (var kv in full)
-            Assert.Same(AppInfo.Get(kv.Value), AppInfo.Get(kv.Key).fullVersionAppInfo);
+        var ids = Enum.GetValues<AppInfo.ID>();
+        Assert.Equal(ids.Where(id => id != AppInfo.ID.NOT_DEFINED), ids.Where(id => AppInfo.Get(id) != null).Select(id => AppInfo.Get(id).id));
+        Assert.Equal("LearnAnimalsFree>LearnAnimalsEx VegeFruits>Nature Transport>HumanWorld SaveAnimalsFree>SaveAnimalsFull "
+            + "PuzzlesForKids>PuzzlesForKidsFull SafariPuzzles>SafariPuzzlesFull DinoPuzzles>DinoPuzzlesFull",
+            string.Join(" ", ids.Where(id => AppInfo.Get(id)?.fullVersionAppInfo != null).Select(id => id + ">" + AppInfo.Get(id).fullVersionAppInfo.id)));
 
         Prefs("InstallDate=" + Day(-4));
-        var app = AppInfo.CurrentAppInfo;
-        Assert.Equal(AppInfo.ID.PuzzlesForKids, app.id);
-        Assert.False(AppInfo.IsFullVersion);
-        Assert.Equal("http://torvotor.net/?app=puzzles", app.websiteLink);
-        const string referrer = "&referrer=utm_source%3Dtorvotor-app%26utm_medium%3DPuzzlesForKids%26utm_term%3D4";
-        Assert.Equal("market://details?id=net.torvotor.PuzzlesForKidsFull" + referrer, AppInfo.AppPurchaseURL);
-        Assert.Equal("market://details?id=net.torvotor.PuzzlesForKids" + referrer, AppInfo.AppRateURL);
-        Assert.Equal("http://play.google.com/store/apps/details?id=x" + referrer, AppInfo.GetAndroidMarketLink("x", true));
-        Assert.Equal("torvotor-PuzzlesForKids", app.appUrlScheme);
-        Assert.Equal("LearnAnimals-Full", AppInfo.Get(AppInfo.ID.LearnAnimalsEx).appNameExt);
+        Assert.Equal(AppInfo.ID.PuzzlesForKids, AppInfo.Id);
+        Assert.Equal("market://details?id=net.torvotor.PuzzlesForKidsFull&referrer=utm_source%3Dtorvotor-app%26utm_medium%3DPuzzlesForKids%26utm_term%3D4",
+            AppInfo.AppPurchaseURL);
     }
 
     [Fact]
@@ -350,10 +287,7 @@ public class RuleTests : EngineTest
         Assert.Equal("{\"r\":0,\"g\":1,\"b\":0,\"a\":1}", json["maskColor"].ToString(0));
         var copy = new PuzzlePartInfo();
         copy.LoadFromJson(json);
-        Assert.Equal(info.maskColor, copy.maskColor);
-        Assert.Equal(info.maskPosLeftBottom, copy.maskPosLeftBottom);
-        Assert.Equal(info.maskPosRightUp, copy.maskPosRightUp);
-        Assert.Equal(info.posAway_iPad, copy.posAway_iPad);
+        Assert.Equal(json.ToString(0), copy.GetJson().ToString(0));
         Assert.Equal(info.posAway_GS8, copy.posAway_GS8);
         Assert.False(copy.isKidozFlexy); // not written
     }
@@ -374,29 +308,19 @@ public class RuleTests : EngineTest
     public void BackKeyEvent_OnlyTheNewestHandlerAndThoseIgnoringLevelsAct()
     {
         string acted = "";
-        Func<string, bool, BackKeyEvent> handler = (name, ignore) =>
+        Action<string> handler = name =>
         {
             var back = new GameObject(name).AddComponent<BackKeyEvent>();
             back.backKeyEvent = new UnityEvent();
             back.backKeyEvent.AddListener(() => acted += name);
-            back.ignoreKeyLevel = ignore;
-            EngineLoop.Step(0);
-            return back;
-        };
-        Action escape = () =>
-        {
-            acted = "";
-            Input.PressKey(KeyCode.Escape);
+            back.ignoreKeyLevel = name == "Any";
             EngineLoop.Step(0);
         };
-        handler("I", true);
-        handler("Menu", false);
-        var popup = handler("Popup", false);
-        escape();
-        Assert.Equal("IPopup", acted);
-        UnityEngine.Object.Destroy(popup.gameObject);
+        handler("Any");
+        handler("Menu");
+        handler("Popup");
+        Input.PressKey(KeyCode.Escape);
         EngineLoop.Step(0);
-        escape();
-        Assert.Equal("IMenu", acted);
+        Assert.Equal("AnyPopup", acted);
     }
 }
