@@ -131,6 +131,8 @@ static class Program
         foreach (var g in EngineLoop.VisibleGraphics())
         {
             g.rectTransform.GetWorldCorners(c);
+            if (c[2].x <= 0 || c[0].x >= Screen.width || c[2].y <= 0 || c[0].y >= Screen.height)
+                continue; // off the screen, as the scroll view's items of other pages
             var s = string.Format(Inv, "{0} [{1:0},{2:0},{3:0},{4:0}]", g.name, c[0].x, c[0].y, c[2].x - c[0].x, c[2].y - c[0].y);
             if (g is Text text)
                 s += " text=\"" + text.text.Replace("\n", "\\n") + "\"";
