@@ -71,7 +71,7 @@ public class PuzzleTests
         var done = run.Type(DragHome(s, 0, 1, 2, 3) + ";wait 9;screen;tap Page1 Puzzle;wait 0.15;screen");
         run.End();
         Assert.Matches(@"Puzzle Completion interval:\d+ name:fox(.*\n)*\* AdMan Notify: AfterPlay(.*\n)*.*OnPuzzleCompleted\(\), name: \S*fox", done);
-        Shows(done, "Page1 Next [");
+        Shows(done, "Page1 Next [", "Particles: " + Red, "Particles: " + Green);
         Shows(done.Substring(done.IndexOf("> tap Page1 Puzzle")), "Audio: fox");
         Assert.True(Box(done, "Page1 Puzzle")[2] > Box(s, "Page1 Puzzle")[2] + 15);
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource and ParticleSystem: nothing is heard or drawn, a started clip is printed (headless engine stand-in).
+// Stand-in for Unity's AudioSource and ParticleSystem: nothing is heard or drawn, a started clip or burst is printed (headless engine stand-in).
 using System;
 
 namespace UnityEngine
@@ -34,6 +34,12 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        public void Play() { }
+        /// <summary>
+        /// Nothing is drawn: the burst is printed.
+        /// </summary>
+        public void Play()
+        {
+            Debug.Log("Particles: " + name);
+        }
     }
 }
