@@ -28,15 +28,14 @@ static class MenuScene
         BuildLevelSelect(root, click);
 
         var about = Ui.Button(root, "About", Vector2.zero, new Vector2(240, 120), "About", null);
-        Anchor(about.transform, new Vector2(1, 1), new Vector2(-160, -100));
+        Ui.Anchor(about.transform, new Vector2(1, 1), new Vector2(-160, -100));
         var aboutOpener = about.gameObject.AddComponent<MyPopupOpener>();
         aboutOpener.popupPrefab = aboutPrefab;
-        aboutOpener.parentalGatePrefab = gatePrefab;
         aboutOpener.canvas = canvas;
         about.onClick.AddListener(aboutOpener.OpenPopup);
 
         var parents = Ui.Button(root, "Parents", Vector2.zero, new Vector2(240, 120), "Parents", null);
-        Anchor(parents.transform, new Vector2(0, 1), new Vector2(160, -100));
+        Ui.Anchor(parents.transform, new Vector2(0, 1), new Vector2(160, -100));
         var gateOpener = parents.gameObject.AddComponent<ParentalGateOpenPopUp>();
         gateOpener.popupParentalGate = gatePrefab;
         gateOpener.popupPrefab = adsTestPrefab;
@@ -47,13 +46,11 @@ static class MenuScene
         rating.AddComponent<DoYouLikeThisApp>();
         var rateOpener = rating.AddComponent<MyPopupOpener>();
         rateOpener.popupPrefab = ratePrefab;
-        rateOpener.parentalGatePrefab = gatePrefab;
         rateOpener.canvas = canvas;
 
         BuildMuteWarning(root);
 
-        var back = Ui.Node(root, "Back Key", Vector2.zero, Vector2.zero).AddComponent<BackKeyEvent>();
-        back.backKeyEvent.AddListener(Application.Quit);
+        Ui.Node(root, "Back Key", Vector2.zero, Vector2.zero).AddComponent<BackKeyEvent>().backKeyEvent.AddListener(Application.Quit);
 
         var finger = Ui.Node(root, "Finger", Vector2.zero, new Vector2(100, 100)).AddComponent<Finger>();
         var fingerImage = Ui.Image(finger.transform, "Finger Image", Vector2.zero, new Vector2(100, 100), Ui.Sprite("Finger"));
@@ -89,12 +86,9 @@ static class MenuScene
         scroll.vertical = false;
 
         // The content is pageCount screens wide; each page is a screen wide and an item high.
-        var content = (RectTransform)Ui.Node(view.transform, "Pages", Vector2.zero, Vector2.zero).transform;
-        content.anchorMin = Vector2.zero;
+        var content = (RectTransform)Ui.Stretch(view.transform, "Pages").transform;
         content.anchorMax = new Vector2(pageCount, 1);
         content.pivot = new Vector2(0, 0.5f);
-        content.sizeDelta = Vector2.zero;
-        content.anchoredPosition = Vector2.zero;
         scroll.content = content;
 
         float side = Screen.height * 0.3f;
@@ -103,8 +97,6 @@ static class MenuScene
             var page = (RectTransform)Ui.Node(content, "Panel-" + (p + 1), Vector2.zero, new Vector2(0, side)).transform;
             page.anchorMin = new Vector2((float)p / pageCount, 0.5f);
             page.anchorMax = new Vector2((float)(p + 1) / pageCount, 0.5f);
-            page.sizeDelta = new Vector2(0, side);
-            page.anchoredPosition = Vector2.zero;
             for (int k = 0; k < 3 && p * 3 + k < puzzles.Count; k++)
                 BuildItem(page, p * 3 + k, k, side, click);
             page.gameObject.AddComponent<TweenMenuPanel>(); // after its items: it collects them in Awake
@@ -119,7 +111,7 @@ static class MenuScene
         select.btnRight = NavButton(root, "Right", false, select.SelectNext, click);
 
         var selector = Ui.Node(root, "Page Selector", Vector2.zero, new Vector2(400, 140));
-        Anchor(selector.transform, new Vector2(0.5f, 0), new Vector2(0, 120));
+        Ui.Anchor(selector.transform, new Vector2(0.5f, 0), new Vector2(0, 120));
         var grid = selector.AddComponent<GridLayoutGroup>();
         grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
         grid.childAlignment = TextAnchor.MiddleCenter;
@@ -140,15 +132,10 @@ static class MenuScene
     {
         var name = PuzzleList.Puzzles[idx].Name;
         var item = Ui.Image(page, "Item-" + name, Vector2.zero, new Vector2(side, side), Ui.Sprite(name));
-        var anchor = new Vector2((2 * slot + 1) / 6f, 0.5f);
-        item.rectTransform.anchorMin = anchor;
-        item.rectTransform.anchorMax = anchor;
-        item.rectTransform.anchoredPosition = Vector2.zero;
+        Ui.Anchor(item.transform, new Vector2((2 * slot + 1) / 6f, 0.5f), Vector2.zero);
 
         var button = item.gameObject.AddComponent<MyTweenButton>();
-        var tween = item.GetComponent<EasyTween>();
-        tween.rectTransform = item.rectTransform;
-        tween.openScale = Vector3.one;
+        item.GetComponent<EasyTween>().openScale = Vector3.one;
         button.clickSound = click;
         button.onClick.AddListener(() =>
         {
@@ -164,9 +151,8 @@ static class MenuScene
     static MyTweenButton NavButton(Transform root, string name, bool isLeft, UnityEngine.Events.UnityAction onClick, AudioClip click)
     {
         var image = Ui.Image(root, name, Vector2.zero, new Vector2(60, 200), Ui.Sprite(isLeft ? "ArrowLeft" : "ArrowRight"));
-        Anchor(image.transform, new Vector2(isLeft ? 0 : 1, 0.5f), Vector2.zero);
+        Ui.Anchor(image.transform, new Vector2(isLeft ? 0 : 1, 0.5f), Vector2.zero);
         var button = image.gameObject.AddComponent<MyTweenButton>();
-        image.GetComponent<EasyTween>().rectTransform = image.rectTransform;
         button.clickSound = click;
         button.onClick.AddListener(onClick);
         image.gameObject.AddComponent<MenuNavButtonResizer>().isButtonLeft = isLeft;
@@ -194,13 +180,5 @@ static class MenuScene
         Ui.Button(panel, "MuteClose", new Vector2(-250, -220), new Vector2(360, 120), "Close", warning.OnCloseButtonPressed);
         Ui.Button(panel, "MoreInfo", new Vector2(250, -220), new Vector2(360, 120), "More info", warning.OnMoreInfoButtonPressed);
         dialog.SetActive(false);
-    }
-
-    static void Anchor(Transform t, Vector2 anchor, Vector2 pos)
-    {
-        var rt = (RectTransform)t;
-        rt.anchorMin = anchor;
-        rt.anchorMax = anchor;
-        rt.anchoredPosition = pos;
     }
 }

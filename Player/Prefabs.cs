@@ -25,7 +25,7 @@ static class Prefabs
     /// <summary>
     /// A popup prefab: a dialog frame with MyPopup on its root.
     /// </summary>
-    static MyPopup Popup(Transform prefabRoot, string name, Vector2 size, out Transform panel)
+    public static MyPopup Popup(Transform prefabRoot, string name, Vector2 size, out Transform panel)
     {
         return Dialog(prefabRoot, name, size, out panel).AddComponent<MyPopup>();
     }
@@ -71,8 +71,7 @@ static class Prefabs
         var go = popup.gameObject;
         var about = go.AddComponent<About>();
         go.AddComponent<ParentalGateOpenURL>().parentalGatePrefab = parentalGate;
-        var back = go.AddComponent<BackKeyEvent>();
-        back.backKeyEvent.AddListener(popup.Close);
+        go.AddComponent<BackKeyEvent>().backKeyEvent.AddListener(popup.Close);
 
         about.labelVersion = Ui.Label(panel, "Version", new Vector2(0, 620), new Vector2(1500, 100), string.Empty);
 

@@ -34,8 +34,7 @@ static class PuzzleScene
         var canvas = Ui.Canvas<MyGraphicRaycaster>("Main Canvas", "Main Canvas");
         canvas.GetComponent<MyGraphicRaycaster>().DoCanDragTest = true;
         var root = canvas.transform;
-        var back = canvas.gameObject.AddComponent<BackKeyEvent>();
-        back.backKeyEvent.AddListener(() => AppSceneLoader.LoadSceneTransition(AppScenes.Scene_Main));
+        canvas.gameObject.AddComponent<BackKeyEvent>().backKeyEvent.AddListener(() => AppSceneLoader.LoadSceneTransition(AppScenes.Scene_Main));
 
         // The editor's tools: hidden at start by ShowHideEditorPane.
         var editor = Ui.Node(root, "Editor", Vector2.zero, Vector2.zero).AddComponent<ShowHideEditorPane>();
@@ -45,7 +44,7 @@ static class PuzzleScene
         Ui.Button(editor.editorPane.transform, "Editor Finish", new Vector2(0, -70), new Vector2(380, 120), "Finish", play.DebugPlayFinish);
 
         var pteroImage = Ui.Image(root, "Ptero", Vector2.zero, new Vector2(240, 160), Ui.Sprite("Ptero"));
-        Anchor(pteroImage.transform, new Vector2(0, 1), new Vector2(180, -140));
+        Ui.Anchor(pteroImage.transform, new Vector2(0, 1), new Vector2(180, -140));
         pteroImage.gameObject.AddComponent<CanvasGroup>();
         var ptero = pteroImage.gameObject.AddComponent<ptero>();
         ptero.sound = Ui.Clip("Ptero", 1.5f);
@@ -92,12 +91,11 @@ static class PuzzleScene
         page.puzzleControl = control;
 
         var nameObj = Ui.Node(root, n + " Animal Name", Vector2.zero, new Vector2(900, 160));
-        Anchor(nameObj.transform, new Vector2(0.5f, 0), new Vector2(-480, 180));
+        Ui.Anchor(nameObj.transform, new Vector2(0.5f, 0), new Vector2(-480, 180));
         nameObj.SetActive(false);
         var label = nameObj.AddComponent<Text>();
         label.raycastTarget = false;
         var tween = nameObj.AddComponent<EasyTween>();
-        tween.rectTransform = (RectTransform)nameObj.transform;
         tween.openScale = Vector3.one;
         var soundLabel = nameObj.AddComponent<SoundLabel>();
         soundLabel.label = label;
@@ -111,9 +109,8 @@ static class PuzzleScene
         panel.AddComponent<Button>().onClick.AddListener(control.ImageClickAction);
         var opener = panel.AddComponent<MyPopupOpener>();
         opener.popupPrefab = buyPrefab;
-        opener.parentalGatePrefab = gatePrefab;
         var lockImage = Ui.Image(panel.transform, n + " Lock", Vector2.zero, new Vector2(800, 600), Ui.Sprite("Lock"));
-        Anchor(lockImage.transform, new Vector2(1, 0.5f), new Vector2(-500, 0));
+        Ui.Anchor(lockImage.transform, new Vector2(1, 0.5f), new Vector2(-500, 0));
         var buy = Ui.Button(lockImage.transform, n + " Buy", new Vector2(0, -180), new Vector2(360, 140), "Buy", null);
         var gate = buy.gameObject.AddComponent<ParentalGateSendMessage>();
         gate.parentalGatePrefab = gatePrefab;
@@ -124,7 +121,7 @@ static class PuzzleScene
         control.purchasePanel = panel;
 
         var next = Ui.Image(root, n + " Next", Vector2.zero, new Vector2(240, 240), Ui.Sprite("Next")).gameObject.AddComponent<MyTweenButton>();
-        Anchor(next.transform, new Vector2(1, 0), new Vector2(-200, 200));
+        Ui.Anchor(next.transform, new Vector2(1, 0), new Vector2(-200, 200));
         next.startVisible = false;
         next.clickSound = Ui.Clip("ButtonClick");
         control.buttonNext = next;
@@ -176,11 +173,10 @@ static class PuzzleScene
     static GameObject BuyPopup(Transform prefabRoot)
     {
         Transform panel;
-        var root = Prefabs.Dialog(prefabRoot, "Buy Popup", new Vector2(1000, 900), out panel);
-        var popup = root.AddComponent<MyPopup>();
+        var popup = Prefabs.Popup(prefabRoot, "Buy Popup", new Vector2(1000, 900), out panel);
+        var root = popup.gameObject;
         var about = root.AddComponent<About>();
-        var back = root.AddComponent<BackKeyEvent>();
-        back.backKeyEvent.AddListener(popup.Close);
+        root.AddComponent<BackKeyEvent>().backKeyEvent.AddListener(popup.Close);
         Ui.Image(panel, "Buy Popup Image", new Vector2(0, 120), new Vector2(640, 480)).gameObject.AddComponent<LoadBuyDialogImage>();
         Ui.Button(panel, "Buy Popup Purchase", new Vector2(-220, -330), new Vector2(360, 140), "Purchase", about.OnPurchaseClick);
         Ui.Button(panel, "Buy Popup Close", new Vector2(220, -330), new Vector2(360, 140), "Close", popup.Close);
@@ -192,13 +188,5 @@ static class PuzzleScene
         var clip = new AnimationClip { name = name, legacy = true };
         clip.SetCurve("", type, member, new AnimationCurve(keys));
         return clip;
-    }
-
-    static void Anchor(Transform t, Vector2 anchor, Vector2 pos)
-    {
-        var rt = (RectTransform)t;
-        rt.anchorMin = anchor;
-        rt.anchorMax = anchor;
-        rt.anchoredPosition = pos;
     }
 }

@@ -12,8 +12,7 @@ static class Ui
     {
         var go = new GameObject(name, typeof(RectTransform));
         var rt = (RectTransform)go.transform;
-        if (parent != null)
-            rt.SetParent(parent, false);
+        rt.SetParent(parent, false);
         rt.sizeDelta = size;
         rt.anchoredPosition = pos;
         return go;
@@ -28,9 +27,18 @@ static class Ui
         var rt = (RectTransform)go.transform;
         rt.anchorMin = Vector2.zero;
         rt.anchorMax = Vector2.one;
-        rt.sizeDelta = Vector2.zero;
-        rt.anchoredPosition = Vector2.zero;
         return go;
+    }
+
+    /// <summary>
+    /// Anchors t at one point of its parent (0..1 each way), pos away from it.
+    /// </summary>
+    public static void Anchor(Transform t, Vector2 anchor, Vector2 pos)
+    {
+        var rt = (RectTransform)t;
+        rt.anchorMin = anchor;
+        rt.anchorMax = anchor;
+        rt.anchoredPosition = pos;
     }
 
     /// <summary>

@@ -21,14 +21,12 @@ public class AspectScaler : MonoBehaviour
     /// </summary>
     public static float GetAspectK(Transform t)
     {
-        RectTransform canvasRT = null;
+        var size = Vector2.zero;
         for (; t != null; t = t.parent)
         {
             if (t.GetComponent<Canvas>() != null)
-                canvasRT = t as RectTransform;
+                size = ((RectTransform)t).sizeDelta;
         }
-        // A canvas not yet fitted to the screen has no size: the screen's aspect then.
-        var size = canvasRT != null && canvasRT.sizeDelta.y > 0 ? canvasRT.sizeDelta : new Vector2(Screen.width, Screen.height);
         return Mathf.Clamp01((size.x / size.y - 1.3333334f) / 0.76666653f);
     }
 
@@ -76,13 +74,7 @@ public class AspectScaler : MonoBehaviour
     public void TweenScaleK(float k, float time)
     {
         StopAllCoroutines();
-        var target = AppliedPosScale.z * k;
-        if (!gameObject.activeInHierarchy || time <= 0.01f)
-        {
-            CurrentScale = target;
-            return;
-        }
-        StartCoroutine(doTweenScale(target, time));
+        StartCoroutine(doTweenScale(AppliedPosScale.z * k, time));
     }
 
     IEnumerator doTweenScale(float target, float time)

@@ -41,11 +41,11 @@ public static class DaysFromInstall
     public static string GetDaysStr()
     {
         CountToday();
+        var installStr = PlayerPrefs.GetString("InstallDate", string.Empty);
         DateTime installDate;
-        if (!DateTime.TryParseExact(PlayerPrefs.GetString("InstallDate", string.Empty), DateFormat,
-                CultureInfo.InvariantCulture, DateTimeStyles.None, out installDate))
+        if (!DateTime.TryParseExact(installStr, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out installDate))
         {
-            Debug.LogError("* DaysFromInstall - bad InstallDate: " + PlayerPrefs.GetString("InstallDate", string.Empty));
+            Debug.LogError("* DaysFromInstall - bad InstallDate: " + installStr);
             installDate = DateTime.Today;
         }
         return ((int)(DateTime.Today - installDate).TotalDays).ToString(CultureInfo.InvariantCulture);

@@ -39,14 +39,7 @@ public class MyAspectRatioFitter : MonoBehaviour
     void Fit()
     {
         var rt = transform as RectTransform;
-        var parent = rt.parent as RectTransform;
-        if (parent == null || aspectRatio <= 0)
-            return;
-
-        var parentSize = parent.rect.size;
-        if (parentSize.x <= 0 || parentSize.y <= 0)
-            return;
-
+        var parentSize = ((RectTransform)rt.parent).rect.size;
         var size = new Vector2(parentSize.x, parentSize.x / aspectRatio);
         if (size.y < parentSize.y)
             size = new Vector2(parentSize.y * aspectRatio, parentSize.y);

@@ -30,12 +30,7 @@ public class MyPopup : MonoBehaviour
 
     IEnumerator ScaleTo(float from, float to, bool destroy)
     {
-        for (float t = 0; t < ScaleTime; t += Time.deltaTime)
-        {
-            SetScale(Mathf.Lerp(from, to, t / ScaleTime));
-            yield return null;
-        }
-        SetScale(to);
+        yield return MyUtils.Tween(from, to, ScaleTime, SetScale);
         if (destroy)
         {
             Destroy(gameObject);

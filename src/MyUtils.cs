@@ -1,9 +1,10 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Small helpers: sound effects on one shared AudioSource, timeouts, device model, background aspects.
+/// Small helpers: sound effects on one shared AudioSource, tweens, timeouts, device model, background aspects.
 /// </summary>
 public static class MyUtils
 {
@@ -34,17 +35,10 @@ public static class MyUtils
     }
 
     /// <summary>
-    /// Returns the clip length, 0 with no clip.
+    /// Returns the clip length, 0 with no clip. stopOthers stops the sounds still playing on the shared
+    /// source first; false lets them overlap.
     /// </summary>
-    public static float PlayClip(AudioClip clip)
-    {
-        return Play(clip, false, 1f);
-    }
-
-    /// <summary>
-    /// stopOthers stops the sounds still playing on the shared source first; false lets them overlap.
-    /// </summary>
-    public static float PlayClip(AudioClip clip, bool stopOthers)
+    public static float PlayClip(AudioClip clip, bool stopOthers = false)
     {
         return Play(clip, stopOthers, 1f);
     }
@@ -57,6 +51,19 @@ public static class MyUtils
     public static void PlaySound(AudioClip clip)
     {
         Play(clip, false, 1f);
+    }
+
+    /// <summary>
+    /// A coroutine step that sets from..to over time seconds, a value a frame, and to at the end.
+    /// </summary>
+    public static IEnumerator Tween(float from, float to, float time, System.Action<float> set)
+    {
+        for (float t = 0; t < time; t += Time.deltaTime)
+        {
+            set(Mathf.Lerp(from, to, t / time));
+            yield return null;
+        }
+        set(to);
     }
 
     /// <summary>

@@ -10,11 +10,7 @@ public class PuzzlePage : MonoBehaviour
 
     public void LoadCurrent()
     {
-        var puzzles = PuzzleList.Puzzles;
-        if (PuzzleList.CurrentIdx < 0 || PuzzleList.CurrentIdx >= puzzles.Count)
-            PuzzleList.CurrentIdx = 0;
-
-        puzzleControl.Load(puzzles[PuzzleList.CurrentIdx]);
+        puzzleControl.Load(PuzzleList.Puzzles[PuzzleList.CurrentIdx]);
         puzzleControl.MakePuzzle();
     }
 

@@ -179,9 +179,6 @@ public class PuzzlePart : MonoBehaviour, ICanDrag
     /// </summary>
     public bool CanDrag(Vector2 screenPosition, Camera eventCamera)
     {
-        if (puzzleMask == null || puzzlePartInfo == null)
-            return true;
-
         Vector2 local;
         if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, screenPosition, eventCamera, out local))
             return false;

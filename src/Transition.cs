@@ -22,9 +22,7 @@ public static class Transition
         current = obj;
         Object.DontDestroyOnLoad(obj);
 
-        var canvas = obj.AddComponent<Canvas>();
-        canvas.renderMode = RenderMode.ScreenSpaceOverlay;
-        canvas.sortingOrder = 1000;
+        obj.AddComponent<Canvas>().sortingOrder = 1000;
 
         var imageObj = new GameObject("Transition Image");
         imageObj.transform.SetParent(obj.transform, false);
@@ -43,27 +41,16 @@ public static class Transition
     {
         public IEnumerator Run(AppScenes scene, float duration, Image image)
         {
-            yield return Fade(image, 0f, 1f, duration / 2);
-            SceneManager.LoadScene((int)scene);
-            yield return Fade(image, 1f, 0f, duration / 2);
-            Destroy(gameObject);
-        }
-
-        IEnumerator Fade(Image image, float from, float to, float time)
-        {
-            for (float t = 0; t < time; t += Time.deltaTime)
+            System.Action<float> setAlpha = alpha =>
             {
-                SetAlpha(image, Mathf.Lerp(from, to, t / time));
-                yield return null;
-            }
-            SetAlpha(image, to);
-        }
-
-        void SetAlpha(Image image, float alpha)
-        {
-            var color = image.color;
-            color.a = alpha;
-            image.color = color;
+                var color = image.color;
+                color.a = alpha;
+                image.color = color;
+            };
+            yield return MyUtils.Tween(0f, 1f, duration / 2, setAlpha);
+            SceneManager.LoadScene((int)scene);
+            yield return MyUtils.Tween(1f, 0f, duration / 2, setAlpha);
+            Destroy(gameObject);
         }
     }
 }

@@ -1,9 +1,7 @@
-// Stand-in for the CameraTransitions package's easing functions (EaseType, EaseMode, Easing).
-using System;
-
+// Stand-in for the CameraTransitions package's easing functions (EaseType, EaseMode, Easing), with the types the game uses.
 namespace CameraTransitions
 {
-    public enum EaseType { Linear, Sine, Quad, Cubic, Quart, Quint, Expo, Circ, Back, Bounce }
+    public enum EaseType { Linear, Quad }
 
     public enum EaseMode { In, Out, InOut }
 
@@ -25,28 +23,7 @@ namespace CameraTransitions
 
         static double In(EaseType type, double t)
         {
-            switch (type)
-            {
-                case EaseType.Sine: return 1 - Math.Cos(t * Math.PI / 2);
-                case EaseType.Quad: return t * t;
-                case EaseType.Cubic: return t * t * t;
-                case EaseType.Quart: return t * t * t * t;
-                case EaseType.Quint: return t * t * t * t * t;
-                case EaseType.Expo: return t == 0 ? 0 : Math.Pow(2, 10 * (t - 1));
-                case EaseType.Circ: return 1 - Math.Sqrt(1 - t * t);
-                case EaseType.Back: return t * t * (2.70158 * t - 1.70158);
-                case EaseType.Bounce: return 1 - BounceOut(1 - t);
-                default: return t;
-            }
-        }
-
-        static double BounceOut(double t)
-        {
-            if (t < 1 / 2.75) return 7.5625 * t * t;
-            if (t < 2 / 2.75) { t -= 1.5 / 2.75; return 7.5625 * t * t + 0.75; }
-            if (t < 2.5 / 2.75) { t -= 2.25 / 2.75; return 7.5625 * t * t + 0.9375; }
-            t -= 2.625 / 2.75;
-            return 7.5625 * t * t + 0.984375;
+            return type == EaseType.Quad ? t * t : t;
         }
     }
 }

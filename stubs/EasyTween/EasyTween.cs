@@ -9,8 +9,8 @@ namespace UITween
     {
         public enum State { OPEN, CLOSE }
 
-        /// <summary>Which ends of the tween raise their events: IntroEvents after opening, ExitEvents after closing.</summary>
-        public enum CallbackCall { NOTHING, END_OF_INTRO_ANIM, END_OF_EXIT_ANIM, END_OF_INTRO_AND_END_OF_EXIT_ANIM }
+        /// <summary>Whether the tween's ends raise their events: IntroEvents after opening, ExitEvents after closing.</summary>
+        public enum CallbackCall { NOTHING, END_OF_INTRO_AND_END_OF_EXIT_ANIM }
 
         public State ObjectState = State.CLOSE;
         public CallbackCall CallCallback = CallbackCall.NOTHING;
@@ -20,19 +20,19 @@ namespace UITween
 }
 
 /// <summary>
-/// Tweens rectTransform.localScale from where it is to openScale (opening) or closedScale (closing).
-/// The defaults suit a press tween, which MyTweenButton gets through RequireComponent: closed is the
+/// Tweens rectTransform.localScale in 0.2 s from where it is to openScale (opening) or one (closing).
+/// The default suits a press tween, which MyTweenButton gets through RequireComponent: closed is the
 /// rest size, open is pressed in a little. A show tween (menu items, SoundLabel) sets openScale to
-/// Vector3.one and keeps closedScale: its callers zero the scale to hide the object, and the tween
-/// grows it back; a repeated toggle then also ends at full size.
+/// Vector3.one: its callers zero the scale to hide the object, and the tween grows it back; a
+/// repeated toggle then also ends at full size.
 /// </summary>
 public class EasyTween : MonoBehaviour
 {
+    const float Duration = 0.2f;
+
     public RectTransform rectTransform;
     public UITween.AnimationParts animationParts = new UITween.AnimationParts();
     public Vector3 openScale = new Vector3(0.9f, 0.9f, 1f);
-    public Vector3 closedScale = Vector3.one;
-    public float duration = 0.2f;
 
     Vector3 from;
     float progress = -1;
@@ -50,7 +50,6 @@ public class EasyTween : MonoBehaviour
 
     public void OpenCloseObjectAnimation()
     {
-        Awake();
         animationParts.ObjectState = IsObjectOpened() ? UITween.AnimationParts.State.CLOSE : UITween.AnimationParts.State.OPEN;
         from = rectTransform.localScale;
         progress = 0;
@@ -61,19 +60,15 @@ public class EasyTween : MonoBehaviour
         if (progress < 0)
             return;
 
-        progress = duration > 0 ? progress + Time.deltaTime / duration : 1;
-        Vector3 to = IsObjectOpened() ? openScale : closedScale;
+        progress += Time.deltaTime / Duration;
+        Vector3 to = IsObjectOpened() ? openScale : Vector3.one;
         rectTransform.localScale = Vector3.Lerp(from, to, progress);
         if (progress < 1)
             return;
 
         // Finished before raising the events, so a listener may start the next tween.
         progress = -1;
-        var call = animationParts.CallCallback;
-        bool both = call == UITween.AnimationParts.CallbackCall.END_OF_INTRO_AND_END_OF_EXIT_ANIM;
-        if (IsObjectOpened() && (both || call == UITween.AnimationParts.CallbackCall.END_OF_INTRO_ANIM))
-            animationParts.IntroEvents.Invoke();
-        else if (!IsObjectOpened() && (both || call == UITween.AnimationParts.CallbackCall.END_OF_EXIT_ANIM))
-            animationParts.ExitEvents.Invoke();
+        if (animationParts.CallCallback == UITween.AnimationParts.CallbackCall.END_OF_INTRO_AND_END_OF_EXIT_ANIM)
+            (IsObjectOpened() ? animationParts.IntroEvents : animationParts.ExitEvents).Invoke();
     }
 }

@@ -18,13 +18,9 @@ namespace SA.GoogleDoc
     {
         public static event LanguageChanged OnLanguageChanged;
 
-        static LangCode currentLanguage = LangCode.en;
         static Dictionary<string, Dictionary<LangCode, string>> table;
 
-        public static LangCode CurrentLanguage
-        {
-            get { return currentLanguage; }
-        }
+        public static LangCode CurrentLanguage { get; private set; }
 
         public static void Init()
         {
@@ -60,19 +56,14 @@ namespace SA.GoogleDoc
 
         public static void SetLanguage(LangCode language)
         {
-            currentLanguage = language;
+            CurrentLanguage = language;
             if (OnLanguageChanged != null)
                 OnLanguageChanged();
         }
 
-        public static string GetLocalizedString(string name)
+        public static string GetLocalizedString(string name, LangSection section = LangSection.UI)
         {
-            return GetLocalizedString(name, LangSection.UI, currentLanguage);
-        }
-
-        public static string GetLocalizedString(string name, LangSection section)
-        {
-            return GetLocalizedString(name, section, currentLanguage);
+            return GetLocalizedString(name, section, CurrentLanguage);
         }
 
         public static string GetLocalizedString(string name, LangSection section, LangCode language)

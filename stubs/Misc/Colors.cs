@@ -1,5 +1,5 @@
 // Stand-in for the small outside helper that colours log strings with rich-text tags.
-public enum Colors { red, green, blue, yellow }
+public enum Colors { red }
 
 public static class ColorsStringExtensions
 {

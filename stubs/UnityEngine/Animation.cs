@@ -49,6 +49,8 @@ namespace UnityEngine
             public Type type;
             public string member;
             public AnimationCurve curve;
+            public FieldInfo field;
+            public PropertyInfo property;
         }
 
         readonly List<Binding> bindings = new List<Binding>();
@@ -72,7 +74,9 @@ namespace UnityEngine
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
             bindings.RemoveAll(b => b.type == type && b.member == propertyName);
-            if (curve != null) bindings.Add(new Binding { type = type, member = propertyName, curve = curve });
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (curve != null)
+                bindings.Add(new Binding { type = type, member = propertyName, curve = curve, field = type.GetField(propertyName, flags), property = type.GetProperty(propertyName, flags) });
         }
 
         /// <summary>
@@ -84,11 +88,9 @@ namespace UnityEngine
             {
                 Component c = root.GetComponent(b.type);
                 if (c == null) continue;
-                object value = b.curve.Evaluate(time);
-                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                FieldInfo f = b.type.GetField(b.member, flags);
-                if (f != null) f.SetValue(c, Convert.ChangeType(value, f.FieldType));
-                else b.type.GetProperty(b.member, flags)?.SetValue(c, Convert.ChangeType(value, b.type.GetProperty(b.member, flags).PropertyType));
+                float value = b.curve.Evaluate(time);
+                if (b.field != null) b.field.SetValue(c, Convert.ChangeType(value, b.field.FieldType));
+                else b.property?.SetValue(c, Convert.ChangeType(value, b.property.PropertyType));
             }
         }
     }

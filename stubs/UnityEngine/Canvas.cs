@@ -36,8 +36,8 @@ namespace UnityEngine
 
         internal static void FitRootCanvases()
         {
-            foreach (Behaviour b in EngineLoop.behaviours.ToArray())
-                if (b is Canvas c && c.live) c.FitScreen();
+            for (int i = 0, n = EngineLoop.behaviours.Count; i < n; i++)
+                if (EngineLoop.behaviours[i] is Canvas c && c.live) c.FitScreen();
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace UnityEngine
         internal static List<Canvas> Drawn()
         {
             return EngineLoop.behaviours.OfType<Canvas>()
-                .Where(c => c.live && !c.destroyed && c.isRootCanvas && (c.IsOverlay || c.worldCamera.isActiveAndEnabled))
+                .Where(c => c.live && c.isRootCanvas && (c.IsOverlay || c.worldCamera.isActiveAndEnabled))
                 .OrderBy(c => c.IsOverlay ? 1 : 0).ThenBy(c => c.IsOverlay ? 0f : c.worldCamera.depth).ThenBy(c => c.sortingOrder)
                 .ToList();
         }

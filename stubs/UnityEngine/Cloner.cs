@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly object Skip = new object();
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Transform parent)
+        internal static Object Instantiate(Object original)
         {
             if (ReferenceEquals(original, null) || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -31,7 +31,6 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
             clone.name = source.name + "(Clone)";
-            if (parent != null) clone.transform.SetParent(parent, false);
             clone.activeSelfField = source.activeSelfField;
             if (clone.activeInHierarchy) EngineLoop.HierarchyActiveChanged(clone, true);
             return map[original];
@@ -61,7 +60,10 @@ namespace UnityEngine
             return clone;
         }
 
-        static FieldInfo[] Fields(Type type)
+        /// <summary>
+        /// The fields Unity serializes: a script's public or [SerializeField] ones, not readonly; all the engine's own.
+        /// </summary>
+        internal static FieldInfo[] Fields(Type type)
         {
             FieldInfo[] fields;
             if (fieldCache.TryGetValue(type, out fields)) return fields;
@@ -104,10 +106,9 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(Element(item, map, depth));
                 return copy;
             }
-            if (!(v is Delegate) && type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? string.Empty).StartsWith("System"))
+            if (IsPlain(type))
             {
-                object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+                object copy = HasDefaultCtor(type) ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
                 CopyFields(v, copy, map, depth + 1);
                 return copy;
             }
@@ -133,16 +134,25 @@ namespace UnityEngine
                 if (f.DeclaringType.Assembly == engine || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(t)) continue;
                 if (t == typeof(string)) f.SetValue(target, string.Empty);
                 else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
-                else if (depth < 3 && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
-                    && (typeof(UnityEventBase).IsAssignableFrom(t) || typeof(IList).IsAssignableFrom(t) || !(t.Namespace ?? string.Empty).StartsWith("System"))
-                    && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                else if (depth < 3 && !t.IsAbstract
+                    && (IsPlain(t) || typeof(IList).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)) && HasDefaultCtor(t))
                 {
                     object value = Activator.CreateInstance(t, true);
-                    if (!(value is IList) && !(value is UnityEventBase)) InitSerialized(value, depth + 1);
+                    InitSerialized(value, depth + 1);
                     f.SetValue(target, value);
                 }
             }
         }
+
+        /// <summary>
+        /// A [Serializable] class that Unity serializes field by field: not a delegate, not one of System's.
+        /// </summary>
+        static bool IsPlain(Type t)
+        {
+            return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? string.Empty).StartsWith("System");
+        }
+
+        static bool HasDefaultCtor(Type t) { return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null; }
 
         static object Element(object item, Dictionary<Object, Object> map, int depth)
         {

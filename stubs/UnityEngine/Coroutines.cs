@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutines (Coroutine, YieldInstruction, WaitForSeconds) and MonoBehaviour.Invoke (headless engine stand-in).
+// Stand-in for Unity's coroutines (Coroutine, WaitForSeconds) and MonoBehaviour.Invoke (headless engine stand-in).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,11 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -20,7 +16,7 @@ namespace UnityEngine
     /// <summary>
     /// A running coroutine: a stack of nested enumerators, resumed after Update each frame.
     /// </summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal static readonly List<Coroutine> running = new List<Coroutine>();
 
@@ -51,8 +47,9 @@ namespace UnityEngine
         /// </summary>
         internal static void RunFrame()
         {
-            foreach (Coroutine co in running.ToArray())
+            for (int i = 0, n = running.Count; i < n; i++)
             {
+                Coroutine co = running[i];
                 if (co.done || co.lastFrame == Time.frameCount || Time.timeD < co.wakeTime) continue;
                 if (co.waitFor != null && !co.waitFor.done) continue;
                 co.waitFor = null;

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Debug: the log goes to standard output (headless engine stand-in).
 using System;
-using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
 
@@ -18,7 +17,7 @@ namespace UnityEngine
 
         public static void LogFormat(string format, params object[] args)
         {
-            Log(string.Format(CultureInfo.InvariantCulture, format, args));
+            Log(Mathf.Format(format, args));
         }
 
         public static void LogWarning(object message)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -24,7 +25,7 @@ namespace UnityEngine
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         internal static bool layoutDirty;
         static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
-        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> messages = new Dictionary<(Type, string, bool), MethodInfo>();
 
         /// <summary>
         /// Runs one frame: input, Start, Update, coroutines and Invoke, LateUpdate, layout, then the end of the frame.
@@ -63,18 +64,15 @@ namespace UnityEngine
         /// <summary>
         /// Active and enabled graphics of the drawn canvases, bottom to top.
         /// </summary>
-        public static List<Graphic> VisibleGraphics()
-        {
-            var list = new List<Graphic>();
-            foreach (Canvas canvas in Canvas.Drawn()) list.AddRange(Graphic.InCanvas(canvas));
-            return list;
-        }
+        public static List<Graphic> VisibleGraphics() { return Canvas.Drawn().SelectMany(Graphic.InCanvas).ToList(); }
 
+        // By index up to the count at the start: behaviours only grows during a frame.
         static bool RunStarts()
         {
             bool any = false;
-            foreach (Behaviour b in behaviours.ToArray())
+            for (int i = 0, n = behaviours.Count; i < n; i++)
             {
+                Behaviour b = behaviours[i];
                 if (b.started || !b.live) continue;
                 b.started = any = true;
                 SendMessage(b, "Start");
@@ -84,8 +82,8 @@ namespace UnityEngine
 
         static void ForStarted(string message)
         {
-            foreach (Behaviour b in behaviours.ToArray())
-                if (b.started && b.live) SendMessage(b, message);
+            for (int i = 0, n = behaviours.Count; i < n; i++)
+                if (behaviours[i].started && behaviours[i].live) SendMessage(behaviours[i], message);
         }
 
         static void EndOfFrame()
@@ -111,15 +109,18 @@ namespace UnityEngine
             behaviours.RemoveAll(b => b.destroyed);
         }
 
-        internal static MethodInfo FindMessage(Type type, string name)
+        /// <summary>
+        /// The most derived method of that name, public or not, without parameters (withArg: at most one); cached.
+        /// </summary>
+        internal static MethodInfo FindMessage(Type type, string name, bool withArg = false)
         {
-            var key = (type, name);
+            var key = (type, name, withArg);
             MethodInfo m;
             if (messages.TryGetValue(key, out m)) return m;
             for (Type t = type; m == null && t != typeof(Object); t = t.BaseType)
-                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-            messages[key] = m;
-            return m;
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(c => c.Name == name && c.GetParameters().Length <= (withArg ? 1 : 0));
+            return messages[key] = m;
         }
 
         /// <summary>
@@ -169,7 +170,7 @@ namespace UnityEngine
                 b.awoken = true;
                 SendMessage(b, "Awake");
             }
-            if (b.enabledField && !b.live && !b.destroyed && b.go.activeInHierarchy)
+            if (b.enabledField && !b.live && b.go.activeInHierarchy)
             {
                 b.live = true;
                 layoutDirty = true;
@@ -185,9 +186,7 @@ namespace UnityEngine
             SendMessage(b, "OnDisable");
         }
 
-        internal static void HierarchyActiveChanged(GameObject root, bool active) { Walk(root, active, true); }
-
-        static void Walk(GameObject go, bool active, bool isRoot)
+        internal static void HierarchyActiveChanged(GameObject go, bool active, bool isRoot = true)
         {
             if (!isRoot && !go.activeSelfField) return;
             foreach (Component c in go.components.ToArray())
@@ -199,7 +198,7 @@ namespace UnityEngine
                     if (b is MonoBehaviour mb) Coroutine.StopAll(mb);
                 }
             }
-            foreach (Transform child in go.transform.children.ToArray()) Walk(child.gameObject, active, false);
+            foreach (Transform child in go.transform.children.ToArray()) HierarchyActiveChanged(child.gameObject, active, false);
         }
 
         internal static void ScheduleDestroy(Object obj, float delay)

@@ -9,7 +9,6 @@ namespace UnityEngine
         None = 0,
         Escape = 27,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
         RightShift = 303,
         LeftShift = 304
     }

@@ -15,11 +15,6 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IMoveHandler : IEventSystemHandler { }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
     /// <summary>
     /// No move events are sent: only a handler's parameter type.
     /// </summary>
@@ -27,7 +22,7 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public enum InputButton { Left, Right, Middle }
 
@@ -39,8 +34,6 @@ namespace UnityEngine.EventSystems
         public GameObject pointerDrag;
         public RaycastResult pointerCurrentRaycast;
         public RaycastResult pointerPressRaycast;
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public Camera pressEventCamera { get { return pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null; } }
     }
@@ -72,7 +65,7 @@ namespace UnityEngine.EventSystems
     /// <summary>
     /// One pointer, as a touch: press, drag beyond 10 px, release and click, with ExecuteEvents semantics.
     /// </summary>
-    public class EventSystem : UIBehaviour
+    static class EventSystem
     {
         const float DragThreshold = 10f;
         static PointerEventData pointer;
@@ -94,17 +87,19 @@ namespace UnityEngine.EventSystems
         static void Press(Vector2 pos)
         {
             if (pointer != null) Release(pointer.position);
-            var data = new PointerEventData(null) { position = pos, pressPosition = pos };
+            var data = new PointerEventData { position = pos, pressPosition = pos };
             GameObject over = Raycast(data);
             data.pointerPressRaycast = data.pointerCurrentRaycast;
-            data.pointerPress = ExecuteHierarchy<IPointerDownHandler>(over, h => h.OnPointerDown(data)) ?? Handler<IPointerClickHandler>(over);
+            GameObject down = Handler<IPointerDownHandler>(over);
+            Execute<IPointerDownHandler>(down, h => h.OnPointerDown(data));
+            data.pointerPress = down ?? Handler<IPointerClickHandler>(over);
             data.pointerDrag = Handler<IDragHandler>(over) ?? Handler<IBeginDragHandler>(over);
             pointer = data;
         }
 
         static void Move(Vector2 pos)
         {
-            PointerEventData data = pointer ?? new PointerEventData(null);
+            PointerEventData data = pointer ?? new PointerEventData();
             data.position = pos;
             Raycast(data);
             if (pointer == null || data.pointerDrag == null) return;
@@ -160,7 +155,7 @@ namespace UnityEngine.EventSystems
         /// <summary>
         /// Every active raycaster of the drawn canvases, topmost canvas first.
         /// </summary>
-        internal static List<RaycastResult> RaycastAll(PointerEventData data)
+        static List<RaycastResult> RaycastAll(PointerEventData data)
         {
             var results = new List<RaycastResult>();
             List<Canvas> canvases = Canvas.Drawn();
@@ -196,10 +191,9 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
-        static bool Execute<T>(GameObject go, Action<T> send)
+        static void Execute<T>(GameObject go, Action<T> send)
         {
-            List<T> handlers = Handlers<T>(go);
-            foreach (T h in handlers)
+            foreach (T h in Handlers<T>(go))
             {
                 try
                 {
@@ -210,14 +204,6 @@ namespace UnityEngine.EventSystems
                     Debug.LogException(e);
                 }
             }
-            return handlers.Count > 0;
-        }
-
-        static GameObject ExecuteHierarchy<T>(GameObject go, Action<T> send)
-        {
-            GameObject target = Handler<T>(go);
-            Execute(target, send);
-            return target;
         }
     }
 }

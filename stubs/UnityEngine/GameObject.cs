@@ -71,7 +71,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             Cloner.InitSerialized(c);
             Attach(c);
-            if (activeInHierarchy) EngineLoop.Activate(c);
+            EngineLoop.Activate(c);
             return c;
         }
 
@@ -135,17 +135,16 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             var found = new List<T>();
-            Collect(transform, found);
+            if (activeInHierarchy) Collect(transform, found);
             return found.ToArray();
         }
 
         static void Collect<T>(Transform t, List<T> found)
         {
-            GameObject go = t.gameObject;
-            if (!go.activeInHierarchy) return;
-            foreach (Component c in go.components)
+            foreach (Component c in t.go.components)
                 if (c is T tc) found.Add(tc);
-            foreach (Transform child in t.children) Collect(child, found);
+            foreach (Transform child in t.children)
+                if (child.go.activeSelfField) Collect(child, found);
         }
 
         public T GetComponentInParent<T>(bool includeInactive = false)
@@ -203,35 +202,23 @@ namespace UnityEngine
             bool received = false;
             foreach (Component c in components.ToArray())
             {
-                if (!(c is MonoBehaviour)) continue;
-                for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                MethodInfo m = c is MonoBehaviour ? EngineLoop.FindMessage(c.GetType(), methodName, true) : null;
+                if (m == null) continue;
+                received = true;
+                ParameterInfo[] ps = m.GetParameters();
+                try
                 {
-                    MethodInfo m = FindReceiver(t, methodName);
-                    if (m == null) continue;
-                    received = true;
-                    ParameterInfo[] ps = m.GetParameters();
-                    try
-                    {
-                        object arg = value;
-                        if (ps.Length == 1 && value is string s && ps[0].ParameterType != typeof(string))
-                            arg = Convert.ChangeType(s, ps[0].ParameterType, CultureInfo.InvariantCulture);
-                        EngineLoop.Invoke(m, c, ps.Length == 0 ? null : new[] { arg });
-                    }
-                    catch (Exception e)
-                    {
-                        Debug.LogException(e);
-                    }
-                    break;
+                    object arg = value;
+                    if (ps.Length == 1 && value is string s && ps[0].ParameterType != typeof(string))
+                        arg = Convert.ChangeType(s, ps[0].ParameterType, CultureInfo.InvariantCulture);
+                    EngineLoop.Invoke(m, c, ps.Length == 0 ? null : new[] { arg });
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
                 }
             }
             return received;
-        }
-
-        static MethodInfo FindReceiver(Type t, string name)
-        {
-            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (m.Name == name && m.GetParameters().Length <= 1) return m;
-            return null;
         }
     }
 }

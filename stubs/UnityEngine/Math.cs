@@ -70,14 +70,7 @@ namespace UnityEngine
     /// </summary>
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public static Quaternion identity { get { return new Quaternion { w = 1f }; } }
-
-        public override string ToString() { return Mathf.Format("({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w); }
+        public static Quaternion identity { get { return default(Quaternion); } }
     }
 
     public struct Color

@@ -38,7 +38,7 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original); }
 
         /// <summary>
         /// Takes effect at the end of the frame, or of the first frame after the delay.

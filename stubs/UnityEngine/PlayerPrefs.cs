@@ -29,10 +29,11 @@ namespace UnityEngine
         {
             get
             {
-                if (values == null || loadedPath != FilePath)
+                string path = FilePath;
+                if (values == null || loadedPath != path)
                 {
-                    loadedPath = FilePath;
-                    values = KeyValueFile.Read(loadedPath);
+                    loadedPath = path;
+                    values = KeyValueFile.Read(path);
                 }
                 return values;
             }
@@ -42,7 +43,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return KeyValueFile.GetInt(Values, key, defaultValue); }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
-        public static string GetString(string key, string defaultValue = "") { string value; return Values.TryGetValue(key, out value) ? value : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { return Values.GetValueOrDefault(key, defaultValue); }
         public static void SetString(string key, string value) { Values[key] = value; }
 
         public static void Save() { KeyValueFile.Write(FilePath, Values); }
@@ -62,30 +63,20 @@ namespace UnityEngine
         /// <summary>
         /// Env UNITY_REMOTE_SETTINGS names the file; without it there are no keys.
         /// </summary>
-        static Dictionary<string, string> Values
-        {
-            get
-            {
-                if (values == null)
-                {
-                    values = string.IsNullOrEmpty(FilePath) ? new Dictionary<string, string>() : KeyValueFile.Read(FilePath);
-                }
-                return values;
-            }
-        }
+        static Dictionary<string, string> Values { get { return values ?? (values = KeyValueFile.Read(FilePath)); } }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { return KeyValueFile.GetInt(Values, key, defaultValue); }
-        public static string GetString(string key, string defaultValue = "") { string value; return Values.TryGetValue(key, out value) ? value : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { return Values.GetValueOrDefault(key, defaultValue); }
 
         /// <summary>
         /// The frame loop calls this in the first frame of the first scene: Updated fires once, when the settings file exists.
         /// </summary>
-        public static void RaiseUpdatedOnce()
+        internal static void RaiseUpdatedOnce()
         {
             if (raised) return;
             raised = true;
-            if (string.IsNullOrEmpty(FilePath) || !File.Exists(FilePath)) return;
+            if (!File.Exists(FilePath)) return;
             values = null;
             if (Updated == null) return;
             foreach (UpdatedEventHandler handler in Updated.GetInvocationList())

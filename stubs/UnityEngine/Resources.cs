@@ -171,17 +171,11 @@ namespace UnityEngine
                 foreach (JsonElement item in json.EnumerateArray()) list.Add(FromJson(item, type.GetGenericArguments()[0]));
                 return list;
             }
-            object obj = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : Activator.CreateInstance(type, true);
-            for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            object obj = Activator.CreateInstance(type, true);
+            foreach (FieldInfo field in Cloner.Fields(type))
             {
-                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    JsonElement value;
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(NonSerializedAttribute), false) && json.TryGetProperty(field.Name, out value))
-                    {
-                        field.SetValue(obj, FromJson(value, field.FieldType));
-                    }
-                }
+                JsonElement value;
+                if (json.TryGetProperty(field.Name, out value)) field.SetValue(obj, FromJson(value, field.FieldType));
             }
             return obj;
         }

@@ -36,11 +36,12 @@ namespace UnityEngine
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 local = (parentField == null ? p : parentField.InverseTransformPoint(p)) - localPosition;
-            return new Vector3(Div(local.x, localScale.x), Div(local.y, localScale.y), Div(local.z, localScale.z));
+            return Div((parentField == null ? p : parentField.InverseTransformPoint(p)) - localPosition, localScale);
         }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+
+        static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z)); }
 
         static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
@@ -63,8 +64,7 @@ namespace UnityEngine
             p?.children.Add(this);
             if (worldPositionStays)
             {
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(Div(lossy.x, ps.x), Div(lossy.y, ps.y), Div(lossy.z, ps.z));
+                localScale = Div(lossy, p == null ? Vector3.one : p.lossyScale);
                 position = world;
             }
             (this as RectTransform)?.CheckSize();
@@ -90,7 +90,6 @@ namespace UnityEngine
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         Vector2 m_SizeDelta = new Vector2(100f, 100f);
-        Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition;
         float z;
         Vector2 lastSize = new Vector2(100f, 100f);
@@ -102,11 +101,7 @@ namespace UnityEngine
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; CheckSize(); } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; CheckSize(); } }
 
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 
         Rect ParentRect { get { return parentField is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f); } }
 
@@ -119,7 +114,7 @@ namespace UnityEngine
             get
             {
                 Vector2 size = Size;
-                return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
+                return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
             }
         }
 
@@ -130,7 +125,7 @@ namespace UnityEngine
                 Rect p = ParentRect;
                 Vector2 min = p.position + Mul(m_AnchorMin, p.size);
                 Vector2 max = p.position + Mul(m_AnchorMax, p.size);
-                return min + Mul(max - min, m_Pivot);
+                return min + Mul(max - min, pivot);
             }
         }
 

@@ -26,10 +26,7 @@ namespace UnityEngine.UI
         /// </summary>
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
-            for (Transform t = transform; t != null; t = t.parent)
-                foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
-                    if (group.enabled && !group.blocksRaycasts) return false;
-            return true;
+            return !GetComponentsInParent<CanvasGroup>().Any(group => group.enabled && !group.blocksRaycasts);
         }
 
         /// <summary>
@@ -37,35 +34,21 @@ namespace UnityEngine.UI
         /// </summary>
         internal static List<Graphic> InCanvas(Canvas canvas)
         {
-            var list = new List<Graphic>();
-            Collect(canvas.transform, list);
-            return list;
-        }
-
-        static void Collect(Transform t, List<Graphic> list)
-        {
-            if (!t.gameObject.activeInHierarchy) return;
-            foreach (Component c in t.gameObject.components)
-                if (c is Graphic g && g.enabled) list.Add(g);
-            foreach (Transform child in t.children) Collect(child, list);
+            return canvas.GetComponentsInChildren<Graphic>().Where(g => g.enabled).ToList();
         }
     }
 
-    public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture;
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = string.Empty;
     }
@@ -75,14 +58,7 @@ namespace UnityEngine.UI
         public Vector2 effectDistance = new Vector2(1f, -1f);
     }
 
-    /// <summary>
-    /// Always interactable: nothing turns it or a CanvasGroup off.
-    /// </summary>
-    public class Selectable : UIBehaviour
-    {
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -95,7 +71,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : UIBehaviour, IPointerClickHandler
     {
         public Graphic graphic;
         bool m_IsOn = true;
