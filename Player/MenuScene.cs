@@ -41,6 +41,9 @@ static class MenuScene
         gateOpener.popupPrefab = adsTestPrefab;
         gateOpener.canvas = canvas;
         parents.onClick.AddListener(gateOpener.OpenParentalGate);
+        var gateLog = parents.gameObject.AddComponent<GALogScreenByRequest>();
+        gateLog.screenName = "Parental Gate";
+        parents.onClick.AddListener(gateLog.LogScreenNow);
 
         var rating = Ui.Node(root, "DoYouLikeThisApp", Vector2.zero, Vector2.zero);
         rating.AddComponent<DoYouLikeThisApp>();

@@ -72,6 +72,8 @@ static class Prefabs
         var about = go.AddComponent<About>();
         go.AddComponent<ParentalGateOpenURL>().parentalGatePrefab = parentalGate;
         go.AddComponent<BackKeyEvent>().backKeyEvent.AddListener(popup.Close);
+        go.AddComponent<GALogScreen>().screenName = "About";
+        go.AddComponent<GALogScreenOnDestroy>().screenName = "Main Menu";
 
         about.labelVersion = Ui.Label(panel, "Version", new Vector2(0, 620), new Vector2(1500, 100), string.Empty);
 

@@ -124,10 +124,14 @@ public class MenuTests
     [Fact]
     public void Job14_Analytics_StartsTheTrackerWithItsSampleRateAndLogsStartValuesScreensAndTimings()
     {
-        var first = Run("wait 1;tap Item-fox;wait 3", "", "UNITY_REMOTE_SETTINGS=GA-SampleFrequency=50");
+        var first = Run("wait 2;tap About;wait 1;tap Close;wait 1;tap Parents;wait 1;tap Cancel;wait 1;tap Item-fox;wait 3", "",
+            "UNITY_REMOTE_SETTINGS=GA-SampleFrequency=50");
         Shows(first.Out, "GAv4 start: GA_TRACKING_ID_PUZZLES_FOR_KIDS, PuzzlesForKids 2.1.2 (GP), sample 100%", "act:App Language L:en",
             "act:Sys Language L:English", "act:Music L:True", "act:Device L:Headless Device", "act:GA-SampleFrequency L:100",
             "GA.LogScreen: Main Menu", "FBA.LogScreen: Main Menu", "GA.LogTiming: cat:Load Puzzle", "GA.LogScreen: Play: fox");
+        Assert.Matches(new Regex("> tap About.*GA.LogScreen: About\n.*> tap Close.*GA.LogScreen: Main Menu\n.*" +
+            "> tap Parents.*MyPopup.Open: ParentalGate.*GA.LogScreen: Parental Gate\n", RegexOptions.Singleline), first.Out);
+        Lacks(first.Out.Substring(first.Out.IndexOf("> tap Item-fox")), "GA.LogScreen: Main Menu");
         Shows(Run("wait 1", first.Prefs).Out, "sample 50%", "act:GA-SampleFrequency L:50");
     }
 
