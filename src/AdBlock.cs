@@ -39,7 +39,7 @@ public class AdBlock : MonoBehaviour
 
         // isLogged is a static set in Start, so only blocks whose Awake runs before the first
         // Start log; later scenes log nothing.
-        if(!isLogged)
+        if(!isLogged && Application.isPlaying)
         {
             if (AppInfo.Get(appId).isAppInstalled)
             {

@@ -380,6 +380,7 @@ public class AppInfo
     {
         get
         {
+            CheckAppInfo();
             return currentAppInfo.appPurchaseURL;
         }
     }
@@ -449,11 +450,11 @@ public class AppInfo
     {
         try
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
 
-            AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", app.bundleId);
+            using AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", app.bundleId);
 
             if (launchIntent == null)
             {
@@ -569,11 +570,11 @@ public class AppInfo
 
         try
         {
-            AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+            using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
 
-            AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", app.bundleId);
+            using AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", app.bundleId);
 
             if (launchIntent == null)
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -8,6 +9,7 @@ using UnityEngine.Events;
 public class BackKeyEvent : MonoBehaviour 
 {
     public static int backKeyLevel = 0;
+    static readonly List<BackKeyEvent> started = new List<BackKeyEvent>();
 
     public UnityEvent backKeyEvent;
     public bool ignoreKeyLevel = false;
@@ -18,6 +20,7 @@ public class BackKeyEvent : MonoBehaviour
     void Start () {
         // Each instance takes the next level, so the newest popup handles Escape first.
         myKeyLevel = ++ backKeyLevel;
+        started.Add(this);
     }
 	
 	// Update is called once per frame
@@ -35,7 +38,11 @@ public class BackKeyEvent : MonoBehaviour
 
     void OnDestroy()
     {
-        // Releases this level so the previous handler becomes topmost again.
+        // Releases this level; the handlers started after this one move down a level each, so
+        // the newest stays topmost and no two share a level.
         backKeyLevel --;
+        started.Remove(this);
+        for (int i = 0; i < started.Count; i++)
+            started[i].myKeyLevel = i + 1;
     }
 }

@@ -65,6 +65,11 @@ public class DoYouLikeThisApp : MonoBehaviour {
         RemoteSettings.Updated += RemoteSettingsUpdated;
     }
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= RemoteSettingsUpdated;
+    }
+
     void RemoteSettingsUpdated()
     {
         // Keeps the current value when the remote key is missing.

@@ -71,8 +71,8 @@ public class MyLevelSelect : MonoBehaviour, 	IBeginDragHandler,
 	}
 
 	public float PageOffset(int pageIdx) {
-		// Maps a page index into 0..1. With a single page the divisor is zero.
-		float k = (float)pageIdx / (PageCount-1);
+		// Maps a page index into 0..1. A single page sits at 0.
+		float k = PageCount > 1 ? (float)pageIdx / (PageCount-1) : 0;
 		return k;
 	}
 

@@ -62,11 +62,11 @@ public class PuzzlePartAnimator : MonoBehaviour
     public void GoAwayAnimated(AudioClip awaySound = null, Callback OnFinish= null)
     {
         // Parts already within 20 units of the away position slide there quietly in 0.2 s; the
-        // clip and sound are used only for a longer trip, and the quick path never calls OnFinish.
+        // clip and sound are used only for a longer trip.
         var d = ((Vector2)rt.localPosition - puzzlePart.GetAwayPos()).magnitude;
         if (d < 20f)
         {
-            StartCoroutine(doGoAwayEasy(0.2f));
+            StartCoroutine(doGoAwayEasy(0.2f, OnFinish));
         }
         else
         {
@@ -143,7 +143,7 @@ public class PuzzlePartAnimator : MonoBehaviour
     }
 
 
-    IEnumerator doGoAwayEasy(float time)
+    IEnumerator doGoAwayEasy(float time, Callback OnFinish)
     {
         progress = 0;
         startPos = rt.localPosition;
@@ -165,6 +165,11 @@ public class PuzzlePartAnimator : MonoBehaviour
         puzzlePart.state = PuzzlePart.State.Away;
         rt.localPosition = targetPos;
         isMoving = false;
+
+        if (OnFinish != null)
+        {
+            OnFinish();
+        }
     }
 
     public void GoHomeAnimated(float time = 0.05f, Callback OnFinish = null)

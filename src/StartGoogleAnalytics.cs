@@ -36,6 +36,11 @@ public class StartGoogleAnalytics : MonoBehaviour
         }
 	}
 
+    void OnDestroy()
+    {
+        RemoteSettings.Updated -= RemoteSettingsUpdated;
+    }
+
     void RemoteSettingsUpdated()
     {
         SampleFrequency = MyRS.GetInt("GA-SampleFrequency", 100);
@@ -75,8 +80,12 @@ public class StartGoogleAnalytics : MonoBehaviour
         ga.sendLaunchEvent = true;
         // A percentage of sessions to track, so it is held to 0..100.
         ga.sampleFrequency = Mathf.Clamp(SampleFrequency, 0, 100);
-        ga.dryRun = false;
+        ga.dryRun = dryRunOnEditor && Application.isEditor;
+#if UNITY_IOS
+        ga.enableAdId = iosSendIDFA;
+#else
         ga.enableAdId = androidSendIDFA;
+#endif
 
         Invoke("ReportSampleFrequency", 0.5f);
     }

@@ -198,6 +198,11 @@ public class RuleTests : IDisposable
         EngineLoop.Run(0.2f);
         Assert.Equal(PuzzlePart.State.Home, red.state);
         Assert.True(Vector3.Distance(home, red.transform.position) < 0.01f);
+        bool finished = false;
+        red.GoAway(false, false);
+        red.GetComponent<PuzzlePartAnimator>().GoAwayAnimated(null, () => finished = true); // already away: the quick path
+        EngineLoop.Run(0.3f);
+        Assert.True(finished);
 
         try
         {

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string className;
         // The package an intent launches.
@@ -50,6 +50,11 @@ namespace UnityEngine
                 throw new Exception("java.lang.NoSuchMethodError: " + className + "." + methodName);
             }
             Debug.Log("startActivity: " + ((AndroidJavaObject)args[0]).packageName);
+        }
+
+        // Nothing is held on the Java side here, so there is nothing to release.
+        public void Dispose()
+        {
         }
     }
 

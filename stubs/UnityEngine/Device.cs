@@ -8,6 +8,7 @@ namespace UnityEngine
         static SystemLanguage? language;
 
         public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
 
         /// <summary>
         /// From env UNITY_SYSTEM_LANGUAGE, a SystemLanguage name; English when unset or unknown.
