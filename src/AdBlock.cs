@@ -89,11 +89,11 @@ public class AdBlock : MonoBehaviour
         if (mLanguage.GetValueOrDefault() == MyLang.CurrentLanguage() && mLanguage != null) return;
 
         mLanguage = MyLang.CurrentLanguage();
-        var a = MyLang.Get(appId.ToString());
+        var label = MyLang.Get(appId.ToString());
 
         if (appLabel)
         {
-            appLabel.text = a;
+            appLabel.text = label;
         }
         else
         {

@@ -83,8 +83,8 @@ public class BalloonGenerator : MonoBehaviour
         var balloon = Object.Instantiate(balloonPrefab);
         balloon.transform.SetParent(transform, false);
         // Spawned along the bottom edge, at a random x across the full width.
-        var b2 = new Vector2(Random.Range(-rt.rect.width / 2, rt.rect.width / 2), -rt.rect.height / 2);
-        balloon.GetComponent<RectTransform>().anchoredPosition = b2;
+        var startPos = new Vector2(Random.Range(-rt.rect.width / 2, rt.rect.width / 2), -rt.rect.height / 2);
+        balloon.GetComponent<RectTransform>().anchoredPosition = startPos;
         balloon.GetComponent<UnityEngine.UI.Image>().sprite = sprites[Random.Range(0, sprites.Length)];
         balloon.speed = Mathf.Lerp(balloonSpeed.x, balloonSpeed.y, Random.Range(0f, 1f));
         balloon.destroyY = rt.rect.height / 2f;

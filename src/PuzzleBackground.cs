@@ -66,7 +66,7 @@ public class PuzzleBackground : MonoBehaviour
 
     float ImageAspectFactor = 1;
 
-    public void LoadBackgroind (PuzzleControl puzzleControl)
+    public void LoadBackground (PuzzleControl puzzleControl)
     {
         if (AppSettings.ShowPuzzleBackground && !String.IsNullOrEmpty(puzzleControl.puzzle.background))
         {

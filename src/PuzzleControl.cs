@@ -267,13 +267,13 @@ public class PuzzleControl : MonoBehaviour
 
         if (puzzleBackground != null)
         {
-            puzzleBackground.LoadBackgroind(this);
+            puzzleBackground.LoadBackground(this);
         } 
 
         if (buttonNext)
             buttonNext.SetVisible(!isUnlocked, true);
 
-        SetShasowSize(Vector2.zero, 0);
+        SetShadowSize(Vector2.zero, 0);
 
         purchasePanel.gameObject.SetActive(!isUnlocked);
 
@@ -644,12 +644,12 @@ public class PuzzleControl : MonoBehaviour
         _playingSound = true;
 
         aspectScaler.TweenScaleK (playSoundScale, effectTime);
-        SetShasowSize( new Vector2 (7, -8), effectTime);
+        SetShadowSize( new Vector2 (7, -8), effectTime);
         var time = MyUtils.PlayClip(animalSound, false);
         yield return new WaitForSeconds(time);
 
         aspectScaler.TweenScaleK (1, effectTime);
-        SetShasowSize(new Vector2(1, -2), effectTime);
+        SetShadowSize(new Vector2(1, -2), effectTime);
         if (AppSettings.ShowAnimalName)
         {
             if (animalNameLabel)
@@ -680,7 +680,7 @@ public class PuzzleControl : MonoBehaviour
     }
 
 
-    void SetShasowSize (Vector2 targetShadow, float time)
+    void SetShadowSize (Vector2 targetShadow, float time)
     {
         shadow.enabled = (targetShadow != Vector2.zero);
         if (!gameObject.activeInHierarchy || time <= 0.01)
@@ -688,10 +688,10 @@ public class PuzzleControl : MonoBehaviour
             shadow.effectDistance = targetShadow;
             return;
         }
-        StartCoroutine(doSetShasowSize(targetShadow, time));
+        StartCoroutine(doSetShadowSize(targetShadow, time));
     }
 
-    IEnumerator doSetShasowSize(Vector2 targetShadow, float time)
+    IEnumerator doSetShadowSize(Vector2 targetShadow, float time)
     {
         var startShadow = shadow.effectDistance;
         var t = 0f;

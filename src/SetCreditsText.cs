@@ -4,10 +4,10 @@ public class SetCreditsText : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		UnityEngine.UI.Text text1 = GetComponent<UnityEngine.UI.Text> ();
+		UnityEngine.UI.Text text = GetComponent<UnityEngine.UI.Text> ();
 
 		// Relies on MyMusic.instance existing. Before the music loads, the text is whatever
 		// musicInfo was set to in the inspector.
-		text1.text = MyMusic.GetCCInfo().Trim();
+		text.text = MyMusic.GetCCInfo().Trim();
 	}
 }
