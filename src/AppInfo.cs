@@ -809,7 +809,7 @@ public class AppInfo
             appInfo.wp8AppId = "WP8_APP_ID_LEARN_ANIMALS";
             appInfo.wp10AppId = "WP10_APP_ID_LEARN_ANIMALS";
             // Relies on LearnAnimalsEx having been registered above.
-            appInfo.fullVersionAppInfo = _get(ID.LearnAnimalsEx); ;
+            appInfo.fullVersionAppInfo = _get(ID.LearnAnimalsEx);
             appInfo.websiteLink += "/?app=a";
             appInfo.appodealInfo = new AppodealInfo("APPODEAL_KEY_GOOGLEPLAY_LEARN_ANIMALS", "APPODEAL_KEY_AMAZON_LEARN_ANIMALS", "APPODEAL_KEY_IOS_LEARN_ANIMALS");
             appInfo.vkInfo = new SocialNetworkInfo("VK_APP_ID_LEARN_ANIMALS");

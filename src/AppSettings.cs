@@ -78,16 +78,14 @@ public class AppSettings {
     }
 
     static bool GetBoolValue(string paramName, ref bool? paramVar, bool defaultValue) {
-        bool v = true;
         if (paramVar == null) {
             paramVar = PlayerPrefs.GetInt(paramName, defaultValue ? 1 : 0) != 0;
         }
-        return paramVar == v;
+        return paramVar == true;
     }
     static void SetBoolValue(string paramName, ref bool? paramVar, bool value) {
-        bool v = true;
         paramVar = value;
-        PlayerPrefs.SetInt(paramName, paramVar == v ? 1 : 0);
+        PlayerPrefs.SetInt(paramName, paramVar == true ? 1 : 0);
         PlayerPrefs.Save();
     }
 

@@ -434,9 +434,9 @@ public class PuzzleControl : MonoBehaviour
         foreach (PuzzlePart puzzlePart in parts)
         {
             if (needToSaveIpad)
-                puzzlePart.puzzlePartInfo.posAway_iPad = (puzzlePart.transform as RectTransform).localPosition;
+                puzzlePart.puzzlePartInfo.posAway_iPad = puzzlePart.transform.localPosition;
             else
-                puzzlePart.puzzlePartInfo.posAway_GS8 = (puzzlePart.transform as RectTransform).localPosition;
+                puzzlePart.puzzlePartInfo.posAway_GS8 = puzzlePart.transform.localPosition;
         }
 
         Debug.Log("* PuzzlePartPositions updated, aspect:" + (needToSaveIpad? "iPad" :  "GS8") );
@@ -498,7 +498,7 @@ public class PuzzleControl : MonoBehaviour
 
     void MakePuzzlePart(PuzzlePartInfo puzzlePartInfo)
     {
-        PuzzlePart piece = (PuzzlePart)Instantiate(puzzlePartPrefab);
+        PuzzlePart piece = Instantiate(puzzlePartPrefab);
         piece.transform.SetParent(transform);
         piece.transform.localScale = PuzzlePart.HomeScale;
         piece.name = "PuzzlePart-" + puzzlePartInfo.maskColor;
