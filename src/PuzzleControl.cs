@@ -1,5 +1,3 @@
-using AI;
-using KidO;
 using SimpleJSON;
 using System;
 using System.Collections;
