@@ -23,7 +23,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job07_LevelSelect_PagesMoveByButtonsSwipeAndSelectorWithStaggeredItemsAndAspectSizes()
+    public void LevelSelect_PagesMoveByButtonsSwipeAndSelectorWithStaggeredItemsAndAspectSizes()
     {
         var run = new PlayerRun();
         var s = run.Type("wait 0.25;screen");
@@ -47,7 +47,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job08_Language_SystemLanguageIsMappedSavedAndFollowedByTextsAndAppLabels()
+    public void Language_SystemLanguageIsMappedSavedAndFollowedByTextsAndAppLabels()
     {
         const string about = "wait 1;tap About;wait 0.5;screen";
         var ru = Run(about, "", "UNITY_SYSTEM_LANGUAGE=Russian");
@@ -58,7 +58,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job09_About_ShowsVersionCreditsAndStoreImagesAndOpensEveryLink()
+    public void About_ShowsVersionCreditsAndStoreImagesAndOpensEveryLink()
     {
         var run = Run("wait 3.5;tap About;wait 0.5;screen;tap Website;tap AllApps;tap VK;tap Email;tap Rate;tap Purchase", "IsAskedForRating=1");
         const string referrer = "&referrer=utm_source%3Dtorvotor-app%26utm_medium%3DPuzzlesForKids%26utm_term%3D0";
@@ -72,7 +72,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job10_ParentalGate_ShowsDigitsAsWordsClearsAWrongEntryOpensThePopupOnTheRightOneAndCancels()
+    public void ParentalGate_ShowsDigitsAsWordsClearsAWrongEntryOpensThePopupOnTheRightOneAndCancels()
     {
         var run = new PlayerRun();
         var code = GateDigits(run.Type("wait 1;tap Parents;wait 0.5;screen"));
@@ -88,7 +88,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job11_CrossPromotionBlocks_HideTheOwnAppsLinkTheOthersAndLogOnce()
+    public void CrossPromotionBlocks_HideTheOwnAppsLinkTheOthersAndLogOnce()
     {
         var o = Run("wait 1;tap About;wait 0.5;screen;tap AdBlock-DinoPuzzles;key Escape;wait 0.5;tap About;wait 0.5").Out;
         Lacks(o, "AdBlock-PuzzlesForKids [", "AdBlock-PuzzlesForKidsFull [");
@@ -97,7 +97,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job12_InterstitialAds_OnTheThirdRunDayShowEveryFifthPlayFollowRemoteSettingsAndTheTestPanel()
+    public void InterstitialAds_OnTheThirdRunDayShowEveryFifthPlayFollowRemoteSettingsAndTheTestPanel()
     {
         var run = AdsPanel();
         var s = run.Type("tap IsLoaded;screen;tap SendBeforePlay;tap SendBeforePlay;tap SendBeforePlay;tap SendBeforePlay");
@@ -111,7 +111,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job13_RatingPrompt_OpensOnTheThirdRunDayOnceAndShowsTheRateButtonAfterYes()
+    public void RatingPrompt_OpensOnTheThirdRunDayOnceAndShowsTheRateButtonAfterYes()
     {
         var run = new PlayerRun(ThirdRunDay.Replace("IsAskedForRating=1;", ""));
         Lacks(run.Type("wait 0.2;tap About;wait 0.5;screen"), "RateDialog", "\nRate [");
@@ -122,7 +122,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job14_Analytics_StartsTheTrackerWithItsSampleRateAndLogsStartValuesScreensAndTimings()
+    public void Analytics_StartsTheTrackerWithItsSampleRateAndLogsStartValuesScreensAndTimings()
     {
         var first = Run("wait 2;tap About;wait 1;tap Close;wait 1;tap Parents;wait 1;tap Cancel;wait 1;tap Item-fox;wait 3", "",
             "UNITY_REMOTE_SETTINGS=GA-SampleFrequency=50");
@@ -136,7 +136,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job15_BackKey_ClosesTheTopmostPopupOnlyThenQuits()
+    public void BackKey_ClosesTheTopmostPopupOnlyThenQuits()
     {
         var run = new PlayerRun();
         var s = run.Type("wait 1;tap About;wait 0.5;key Escape;wait 0.5;screen");
@@ -146,7 +146,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job18_MuteSwitchWarning_ShowsHidesStaysAwayWhenTickedAndLinksMoreInfo()
+    public void MuteSwitchWarning_ShowsHidesStaysAwayWhenTickedAndLinksMoreInfo()
     {
         var run = new PlayerRun();
         Shows(run.Type("wait 1;send MuteSwitch OnMuteSwitchReport true;screen"), "MuteWarning [", "cat:MuteSwitch act:ON");
@@ -157,7 +157,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job21_AppCatalogue_ReportsTheVersionAndLaunchesInstalledAppsOrTheirFullVersions()
+    public void AppCatalogue_ReportsTheVersionAndLaunchesInstalledAppsOrTheirFullVersions()
     {
         var o = Run("wait 1;tap About;wait 0.5;tap AdBlock-SafariPuzzles;tap Purchase", "",
             "UNITY_INSTALLED_APPS=net.torvotor.SafariPuzzlesFull,net.torvotor.PuzzlesForKidsFull").Out;

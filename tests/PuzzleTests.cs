@@ -36,7 +36,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job01_PuzzlePlayStarts_LoadsTheTappedPuzzleScattersItsPartsAndPreloadsTheNext()
+    public void PuzzlePlayStarts_LoadsTheTappedPuzzleScattersItsPartsAndPreloadsTheNext()
     {
         var o = Run(PlayFox).Out;
         Assert.Matches(@"Load Puzzle: fox\n(.*\n)*?(\* Created PuzzlePart-.*\n){4}\* Load Puzzle: bear(.*\n)*GA.LogScreen: Play: fox", o);
@@ -44,7 +44,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job02_DraggingAPart_SnapsNearHomeStaysElsewhereKeepsHomePartsAndPassesClearAreasToTheNeighbour()
+    public void DraggingAPart_SnapsNearHomeStaysElsewhereKeepsHomePartsAndPassesClearAreasToTheNeighbour()
     {
         var run = new PlayerRun();
         var s = run.Type(PlayFox);
@@ -64,7 +64,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job03_CompletingAPuzzle_LogsItsTimeShowsNextAndPlaysTheAnimalOnTap()
+    public void CompletingAPuzzle_LogsItsTimeShowsNextAndPlaysTheAnimalOnTap()
     {
         var run = new PlayerRun();
         var s = run.Type(PlayFox);
@@ -77,7 +77,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job04_NextPuzzle_TransitsToTheOtherPagePlaysTheSecondAndPreloadsTheThird()
+    public void NextPuzzle_TransitsToTheOtherPagePlaysTheSecondAndPreloadsTheThird()
     {
         var o = Run("wait 1;tap Item-fox;wait 3;send Play Control DebugPlayFinish;wait 9;tap Page1 Next;wait 3;screen").Out;
         o = o.Substring(o.IndexOf("> tap Page1 Next"));
@@ -87,7 +87,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job05_LockedPuzzle_ShowsThePurchasePanelShakesOnTapAndBuysThroughTheGate()
+    public void LockedPuzzle_ShowsThePurchasePanelShakesOnTapAndBuysThroughTheGate()
     {
         var run = new PlayerRun();
         var s = run.Type("wait 1;tap Right;wait 1;tap Item-owl;wait 3;screen");
@@ -101,7 +101,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job06_SettingsInPrefs_GridBackgroundAndMusicFollowThem()
+    public void SettingsInPrefs_GridBackgroundAndMusicFollowThem()
     {
         const string play = "wait 2.9;wait 0.2;tap Item-fox;wait 3;screen";
         var on = Run(play).Out;
@@ -115,7 +115,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job16_SceneLoading_GoesToThePuzzleAndBackKeepingTheAppServices()
+    public void SceneLoading_GoesToThePuzzleAndBackKeepingTheAppServices()
     {
         var o = Run("wait 3.5;tap Right;wait 1;tap Item-owl;wait 3;key Escape;wait 4;screen").Out;
         Assert.Matches(@"Transition.LoadLevel: 1\n(.*\n)*> key Escape\n(.*\n)*\* AdMan Notify: MainMenu", o);
@@ -125,7 +125,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job17_Balloons_RiseAcrossTheWidthPopOnTapAndFinish()
+    public void Balloons_RiseAcrossTheWidthPopOnTapAndFinish()
     {
         var run = new PlayerRun();
         run.Type("wait 1;tap Item-fox;wait 3;send Play Control DebugPlayFinish;wait 1.5");
@@ -144,7 +144,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job19_Decorations_FingerFollowsThePointerAndThePteroFliesOnceTapped()
+    public void Decorations_FingerFollowsThePointerAndThePteroFliesOnceTapped()
     {
         var o = Run("wait 1;tap 1024 1200;key LeftShift;screen;tap Item-fox;wait 3;tap Ptero;wait 0.3;screen;wait 1.5;screen").Out;
         At(o, "Finger Image", "1024 1200");
@@ -153,7 +153,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job20_EditorCalls_SaveAwayPositionsPerAspectMarkFlexiPartsAndFinish()
+    public void EditorCalls_SaveAwayPositionsPerAspectMarkFlexiPartsAndFinish()
     {
         var run = new PlayerRun();
         var s = run.Type(PlayFox);
