@@ -92,8 +92,7 @@ public class MyLang {
 
     // from: http://docs.unity3d.com/Manual/LocalizationSystemLanguage.html
     public static SystemLanguage GetSystemLanguage() {
-        var name = Application.systemLanguage;
-        return name;
+        return Application.systemLanguage;
     }
 
     public static SA.GoogleDoc.LangCode GetSystemLangCode() {

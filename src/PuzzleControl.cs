@@ -399,9 +399,8 @@ public class PuzzleControl : MonoBehaviour
 
     public float GetCanvasAspect()
     {
-        var rect = (canvas.transform as RectTransform).sizeDelta;
-        var aspect = rect.x / rect.y;
-        return aspect;
+        var size = (canvas.transform as RectTransform).sizeDelta;
+        return size.x / size.y;
     }
 
     public void UpdatePuzzlePartPositions()
